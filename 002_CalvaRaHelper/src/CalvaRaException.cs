@@ -1,0 +1,9 @@
+using System;
+
+namespace CalvaRa.Helper
+{
+	public class CalvaRaException : Exception
+	{
+		public CalvaRaException(string message) : base(message) { }
+	}
+}

@@ -1,0 +1,52 @@
+using System.Runtime.Serialization.Formatters.Binary;
+using System.IO;
+
+namespace CalvaRa.Helper.Files
+{
+	public static class Serializer<T> where T : new()
+	{
+		private static object locker = new object();
+
+		private static string Path
+		{
+			get;
+			set;
+		}
+
+		public static T Instance
+		{
+			get;
+			set;
+		}
+
+		static Serializer()
+		{
+			Serializer<T>.Instance = default(T) == null ? new T() : default(T);
+			Serializer<T>.Path = SerializePathHelper.GetPath(typeof(T));
+		}
+
+		public static void Serialize()
+		{
+			lock (locker)
+			{
+				using (FileStream fs = new FileStream(Serializer<T>.Path, FileMode.Create, FileAccess.Write))
+				{
+					BinaryFormatter formatter = new BinaryFormatter();
+					formatter.Serialize(fs, Serializer<T>.Instance);
+				}
+			}
+		}
+
+		public static void Deserialize()
+		{
+			if (!File.Exists(Serializer<T>.Path))
+				throw new FileNotFoundException(string.Format("Файл {0} не найден", Serializer<T>.Path));
+
+			using (FileStream fs = new FileStream(Serializer<T>.Path, FileMode.Open, FileAccess.Read))
+			{
+				BinaryFormatter formatter = new BinaryFormatter();
+				Serializer<T>.Instance = (T)formatter.Deserialize(fs);
+			}
+		}
+	}
+}
