@@ -74,7 +74,7 @@ namespace CalvaRa.Core.Logic
                         // effect without a restart.
                         var sender = new HttpSender(UTMSettings.Timeout);
                         var aw = new AddressWrapper(UTMSettings.IP, UTMSettings.Port);
-                        var rawIncomingDocuments = sender.Send(new Uri(aw.GetAddress(RequestType.IncomingDocuments)));
+                        var rawIncomingDocuments = sender.Send(new Uri(aw.GetAddress(RequestType.GetIncomingDocuments)));
                         var documentUrl = XMLDeserializer<IncomingDocumentsUrl>.Deserialize(rawIncomingDocuments);
                         // An empty list skips parsing and goes straight to the delay.
                         if (documentUrl.Documents.Count != 0)
@@ -88,10 +88,10 @@ namespace CalvaRa.Core.Logic
                                     bool isHandled = false;
                                     switch (doc.Type)
                                     {
-                                        case DocumentType.Clients:
+                                        case DocumentType.ReplyPartner:
                                             isHandled = HandleOrganizationHandbook(doc.Url);
                                             break;
-                                        case DocumentType.APHandbook:
+                                        case DocumentType.ReplyAP:
                                             isHandled = HandleAPHandbook(doc.Url);
                                             break;
                                     }

@@ -1,0 +1,13 @@
+namespace CalvaRa.Helper.Enums
+{
+	/// <summary>
+	/// Поле поиска товара
+	/// </summary>
+	public enum FindField
+	{
+		Code,
+		Barcode,
+		VendorCode,
+		Id
+	}
+}

@@ -1,0 +1,123 @@
+using System.Collections;
+using System.Drawing;
+using System.Windows.Forms;
+
+namespace CalvaRa.Manager.Handbooks
+{
+	/// <summary>
+	/// Простой диалог ввода: столбец подписанных полей и выпадающих списков, кнопки "ОК" и "Отмена".
+	/// </summary>
+	public class InputDialog : Form
+	{
+		#region Designer
+
+		private Button okButton;
+		private Button cancelButton;
+
+		/// <summary>
+		/// Количество добавленных строк.
+		/// </summary>
+		private int rows;
+
+		private void InitializeComponent()
+		{
+			okButton = new Button();
+			cancelButton = new Button();
+			SuspendLayout();
+			// okButton
+			okButton.DialogResult = DialogResult.OK;
+			okButton.Size = new Size(90, 25);
+			okButton.TabIndex = 100;
+			okButton.Text = @"ОК";
+			// cancelButton
+			cancelButton.DialogResult = DialogResult.Cancel;
+			cancelButton.Size = new Size(90, 25);
+			cancelButton.TabIndex = 101;
+			cancelButton.Text = @"Отмена";
+			// InputDialog
+			AcceptButton = okButton;
+			CancelButton = cancelButton;
+			Controls.Add(okButton);
+			Controls.Add(cancelButton);
+			FormBorderStyle = FormBorderStyle.FixedDialog;
+			MaximizeBox = false;
+			MinimizeBox = false;
+			ShowInTaskbar = false;
+			StartPosition = FormStartPosition.CenterParent;
+			PlaceButtons();
+			ResumeLayout(false);
+		}
+
+		#endregion
+
+		/// <summary>
+		/// Создаёт пустой диалог с заголовком caption.
+		/// </summary>
+		public InputDialog(string caption)
+		{
+			InitializeComponent();
+			Text = caption;
+		}
+
+		/// <summary>
+		/// Добавляет подписанное текстовое поле со значением value.
+		/// </summary>
+		public TextBox AddText(string label, string value)
+		{
+			var textBox = new TextBox();
+			textBox.Text = value ?? string.Empty;
+			AddRow(label, textBox);
+			return textBox;
+		}
+
+		/// <summary>
+		/// Добавляет подписанный выпадающий список; элементы показываются по свойству displayMember (или целиком, если оно пусто).
+		/// </summary>
+		public ComboBox AddCombo(string label, IEnumerable items, string displayMember)
+		{
+			var comboBox = new ComboBox();
+			comboBox.DropDownStyle = ComboBoxStyle.DropDownList;
+			comboBox.DisplayMember = displayMember ?? string.Empty;
+			foreach (var item in items)
+			{
+				comboBox.Items.Add(item);
+			}
+			AddRow(label, comboBox);
+			if (comboBox.Items.Count != 0)
+			{
+				comboBox.SelectedIndex = 0;
+			}
+			return comboBox;
+		}
+
+		/// <summary>
+		/// Размещает подпись и поле очередной строкой и сдвигает кнопки вниз.
+		/// </summary>
+		private void AddRow(string text, Control control)
+		{
+			int top = 12 + rows * 30;
+			var label = new Label();
+			label.AutoSize = true;
+			label.Location = new Point(12, top + 3);
+			label.Text = text;
+			control.Location = new Point(140, top);
+			control.Size = new Size(260, 21);
+			control.TabIndex = rows;
+			Controls.Add(label);
+			Controls.Add(control);
+			rows++;
+			PlaceButtons();
+		}
+
+		/// <summary>
+		/// Ставит кнопки под последней строкой и подгоняет размер окна.
+		/// </summary>
+		private void PlaceButtons()
+		{
+			int top = 12 + rows * 30 + 8;
+			okButton.Location = new Point(214, top);
+			cancelButton.Location = new Point(310, top);
+			ClientSize = new Size(412, top + 37);
+		}
+	}
+}

@@ -1,0 +1,15 @@
+using System.Windows.Forms;
+using CalvaRa.Helper.Settings;
+
+namespace CalvaRa.Manager.Service
+{
+	/// <summary>
+	/// Заготовка окна: полная версия пишется отдельно.
+	/// </summary>
+	public class DeleteRemainsForm : Form
+	{
+		public DeleteRemainsForm()
+		{
+		}
+	}
+}
