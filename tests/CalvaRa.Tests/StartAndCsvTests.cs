@@ -95,6 +95,20 @@ namespace CalvaRa.Tests
         }
 
         [Fact]
+        public void ExportThroughExcelWritesHeaderAndRows()
+        {
+            TestDb.Reset();
+            var path = TestDb.TempFile("stores.xls");
+
+            ExportFacade.ExportStores(new StoreProvider().GetAll().ToList(), path);
+
+            var lines = File.ReadAllLines(path);
+            Assert.Equal("Справочник складов", lines[0]);
+            Assert.Equal("ID\tНазвание склада\tОписание\tОсновной склад", lines[2]);
+            Assert.StartsWith("1\tОсновной склад\t", lines[3]);
+        }
+
+        [Fact]
         public void SettingsAreSavedAndLoadedBySerializer()
         {
             DirectoriesAndFilesChecker.CheckAndCreateDirectories();

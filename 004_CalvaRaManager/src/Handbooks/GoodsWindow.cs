@@ -292,7 +292,7 @@ namespace CalvaRa.Manager.Handbooks
 			taxBox.SelectedIndex = Math.Max(0, Array.IndexOf(taxes, goods.Tax));
 			var unitBox = dialog.AddText(@"Ед. измерения:", goods.Unit);
 
-			while (dialog.ShowDialog(this) == DialogResult.OK)
+			while (dialog.ShowDialog() == DialogResult.OK)
 			{
 				try
 				{
