@@ -62,7 +62,7 @@ namespace CalvaRa.Manager.Handbooks
 			cashRegistersGrid.MultiSelect = false;
 			cashRegistersGrid.RowHeadersVisible = false;
 			// CashRegistersWindow
-			ClientSize = new Size(460, 360);
+			ClientSize = new Size(460, 320);
 			Controls.Add(cashRegistersGrid);
 			Controls.Add(buttonsPanel);
 			Text = @"Список ККТ";

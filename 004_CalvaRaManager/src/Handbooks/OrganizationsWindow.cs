@@ -200,7 +200,7 @@ namespace CalvaRa.Manager.Handbooks
 					return;
 				}
 
-				if (MessageBox.Show(string.Format(@"Удалить организацию ""{0}""?", organization.FullName), @"Внимание!", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
+				if (MessageBox.Show(string.Format(@"Удалить организацию «{0}»?", organization.FullName), @"Внимание!", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
 				{
 					new OrganizationProvider().Delete(organization);
 					LoadOrganizations();

@@ -84,7 +84,7 @@ namespace CalvaRa.Manager.Handbooks
 			storesGrid.MultiSelect = false;
 			storesGrid.RowHeadersVisible = false;
 			// StoresWindow
-			ClientSize = new Size(640, 400);
+			ClientSize = new Size(640, 320);
 			Controls.Add(storesGrid);
 			Controls.Add(buttonsPanel);
 			Text = @"Склады";

@@ -46,7 +46,6 @@ namespace CalvaRa.Manager.Programm
 			// serverLabel
 			serverLabel.AutoSize = true;
 			serverLabel.Location = new Point(12, 34);
-			serverLabel.Text = "Версия на сервере обновлений: -";
 			// resultLabel
 			resultLabel.AutoSize = true;
 			resultLabel.Font = new Font(Font, FontStyle.Bold);
@@ -107,6 +106,7 @@ namespace CalvaRa.Manager.Programm
 
 		private void checkButton_Click(object sender, EventArgs e)
 		{
+			serverLabel.Text = @"Версия на сервере обновлений: -";
 			resultLabel.Text = String.Empty;
 			Cursor = Cursors.WaitCursor;
 

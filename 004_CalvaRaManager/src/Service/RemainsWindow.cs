@@ -64,7 +64,7 @@ namespace CalvaRa.Manager.Service
 
 			Controls.Add(remainsGrid);
 			Controls.Add(filterPanel);
-			ClientSize = new Size(800, 480);
+			ClientSize = new Size(900, 480);
 			Text = @"Остатки товаров";
 			Load += RemainsWindow_Load;
 		}

@@ -79,6 +79,7 @@ namespace CalvaRa.Manager.Service
 			ComboBox combo = new ComboBox();
 			combo.DropDownStyle = ComboBoxStyle.DropDownList;
 			combo.Width = 140;
+			combo.DropDownWidth = 220;
 			combo.Items.Add(new FilterItem(anyText, null));
 			combo.SelectedIndex = 0;
 			return combo;

@@ -50,15 +50,15 @@ namespace CalvaRa.Manager.Settings
 			addressLabel.Location = new Point(12, 15);
 			addressLabel.Text = "Адрес УТМ:";
 			// addressTextBox
-			addressTextBox.Location = new Point(130, 12);
-			addressTextBox.Size = new Size(200, 20);
+			addressTextBox.Location = new Point(140, 12);
+			addressTextBox.Size = new Size(190, 20);
 			addressTextBox.TabIndex = 0;
 			// portLabel
 			portLabel.AutoSize = true;
 			portLabel.Location = new Point(12, 41);
 			portLabel.Text = "Порт:";
 			// portTextBox
-			portTextBox.Location = new Point(130, 38);
+			portTextBox.Location = new Point(140, 38);
 			portTextBox.Size = new Size(80, 20);
 			portTextBox.TabIndex = 1;
 			// timeoutLabel
@@ -66,7 +66,7 @@ namespace CalvaRa.Manager.Settings
 			timeoutLabel.Location = new Point(12, 67);
 			timeoutLabel.Text = "Время ожидания, с:";
 			// timeoutTextBox
-			timeoutTextBox.Location = new Point(130, 64);
+			timeoutTextBox.Location = new Point(140, 64);
 			timeoutTextBox.Size = new Size(80, 20);
 			timeoutTextBox.TabIndex = 2;
 			// okButton
