@@ -110,6 +110,10 @@ namespace CalvaRa.Tests
 
             filter.GroupId = drinks;
             Assert.Equal(new[] { "Сок" }, ReportFacade.FindSaleByFilter(filter).Select(x => x.GoodsName));
+
+            // The filter line of the export names the goods' VAT rate.
+            filter.Tax = (int)TaxType.Vat10;
+            Assert.Contains("налог: НДС 10%", filter.ToString());
         }
 
         [Fact]

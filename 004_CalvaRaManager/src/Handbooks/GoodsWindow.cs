@@ -285,45 +285,46 @@ namespace CalvaRa.Manager.Handbooks
 			var groups = new GroupProvider().GetAll().ToList();
 			var taxes = (TaxType[]) Enum.GetValues(typeof(TaxType));
 
-			var dialog = new InputDialog(caption);
-			var nameBox = dialog.AddText(@"Название:", goods.GoodsName);
-			var codeBox = dialog.AddText(@"Код:", goods.Code);
-			var barcodeBox = dialog.AddText(@"Штрих-код:", goods.Barcode);
-			var vendorcodeBox = dialog.AddText(@"Артикул:", goods.Vendorcode);
-			var groupBox = dialog.AddCombo(@"Группа:", groups, "GroupName");
-			groupBox.SelectedIndex = Math.Max(0, groups.FindIndex(x => x.GroupId == goods.GroupId));
-			var priceBox = dialog.AddText(@"Цена:", goods.GoodsId == 0 ? string.Empty : goods.Price.ToString());
-			var taxBox = dialog.AddCombo(@"Налог:", taxes.Select(x => x.GetTypeDescription()), null);
-			taxBox.SelectedIndex = Math.Max(0, Array.IndexOf(taxes, goods.Tax));
-			var unitBox = dialog.AddText(@"Ед. измерения:", goods.Unit);
-
-			while (dialog.ShowDialog() == DialogResult.OK)
+			using (var dialog = new InputDialog(caption))
 			{
-				try
-				{
-					goods.GoodsName = nameBox.Text.Trim();
-					goods.Code = NullIfEmpty(codeBox.Text);
-					goods.Barcode = NullIfEmpty(barcodeBox.Text);
-					goods.Vendorcode = NullIfEmpty(vendorcodeBox.Text);
-					goods.GroupId = ((Group) groupBox.SelectedItem).GroupId;
-					goods.Price = DecimalParser.Parse(priceBox.Text);
-					goods.Tax = taxes[taxBox.SelectedIndex];
-					goods.Unit = NullIfEmpty(unitBox.Text);
+				var nameBox = dialog.AddText(@"Название:", goods.GoodsName);
+				var codeBox = dialog.AddText(@"Код:", goods.Code);
+				var barcodeBox = dialog.AddText(@"Штрих-код:", goods.Barcode);
+				var vendorcodeBox = dialog.AddText(@"Артикул:", goods.Vendorcode);
+				var groupBox = dialog.AddCombo(@"Группа:", groups, "GroupName");
+				groupBox.SelectedIndex = Math.Max(0, groups.FindIndex(x => x.GroupId == goods.GroupId));
+				var priceBox = dialog.AddText(@"Цена:", goods.GoodsId == 0 ? string.Empty : goods.Price.ToString());
+				var taxBox = dialog.AddCombo(@"Налог:", taxes.Select(x => x.GetTypeDescription()), null);
+				taxBox.SelectedIndex = Math.Max(0, Array.IndexOf(taxes, goods.Tax));
+				var unitBox = dialog.AddText(@"Ед. измерения:", goods.Unit);
 
-					new GoodsProvider().SaveOrUpdate(goods);
-					break;
-				}
-				catch (CalvaRaException ex)
+				while (dialog.ShowDialog() == DialogResult.OK)
 				{
-					MessageBox.Show(ex.Message, @"Ошибка", MessageBoxButtons.OK, MessageBoxIcon.Hand);
-				}
-				catch (Exception ex)
-				{
-					MessageBox.Show(string.Format(@"Во время сохранения товара произошла ошибка. {0}", ex.Message), @"Ошибка", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+					try
+					{
+						goods.GoodsName = nameBox.Text.Trim();
+						goods.Code = NullIfEmpty(codeBox.Text);
+						goods.Barcode = NullIfEmpty(barcodeBox.Text);
+						goods.Vendorcode = NullIfEmpty(vendorcodeBox.Text);
+						goods.GroupId = ((Group) groupBox.SelectedItem).GroupId;
+						goods.Price = DecimalParser.Parse(priceBox.Text);
+						goods.Tax = taxes[taxBox.SelectedIndex];
+						goods.Unit = NullIfEmpty(unitBox.Text);
+
+						new GoodsProvider().SaveOrUpdate(goods);
+						break;
+					}
+					catch (CalvaRaException ex)
+					{
+						MessageBox.Show(ex.Message, @"Ошибка", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+					}
+					catch (Exception ex)
+					{
+						MessageBox.Show(string.Format(@"Во время сохранения товара произошла ошибка. {0}", ex.Message), @"Ошибка", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+					}
 				}
 			}
 
-			dialog.Dispose();
 			LoadGoods(goods.GoodsId);
 		}
 

@@ -63,7 +63,7 @@ namespace CalvaRa.Manager.Handbooks
 			groupsTree.Dock = DockStyle.Fill;
 			groupsTree.HideSelection = false;
 			// GroupsWindow
-			ClientSize = new Size(560, 320);
+			ClientSize = new Size(610, 320);
 			Controls.Add(groupsTree);
 			Controls.Add(buttonsPanel);
 			Text = @"Группы товаров";

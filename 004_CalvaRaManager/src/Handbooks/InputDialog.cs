@@ -43,7 +43,7 @@ namespace CalvaRa.Manager.Handbooks
 			MaximizeBox = false;
 			MinimizeBox = false;
 			ShowInTaskbar = false;
-			StartPosition = FormStartPosition.CenterParent;
+			StartPosition = FormStartPosition.CenterScreen;
 			PlaceButtons();
 			ResumeLayout(false);
 		}

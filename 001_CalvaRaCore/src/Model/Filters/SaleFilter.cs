@@ -36,9 +36,9 @@ namespace CalvaRa.Core.Model.Filters
 
         public override string ToString()
         {
-            // Tax is shown through TaxSystemType after a cast to byte.
+            // Tax holds a TaxType value, the goods' VAT rate.
             return string.Format("Дата с: {0:dd.MM.yyyy HH:mm}, дата по: {1:dd.MM.yyyy HH:mm}, налог: {2}, группа: {3}, ккт: {4}",
-                this.UpDate, this.ToDate, this.Tax.HasValue ? ((TaxSystemType)(byte)this.Tax.Value).GetTypeDescription() : "любой",
+                this.UpDate, this.ToDate, this.Tax.HasValue ? ((TaxType)this.Tax.Value).GetTypeDescription() : "любой",
                 this.GroupId.HasValue ? this.GroupId.ToString() : "любая", 
                 string.IsNullOrEmpty(this.FactoryNumber) ? "любая" : this.FactoryNumber);
         }
