@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Net;
 
@@ -122,7 +121,7 @@ namespace CalvaRa.Helper.FTP
 		}
 
 		/// <summary>
-		/// Загружает файл с сервера в локальный файл. При ошибке недокачанный файл удаляется
+		/// Загружает файл с сервера в локальный файл
 		/// </summary>
 		/// <param name="remoteFile">Имя файла на сервере (относительно текущего каталога)</param>
 		/// <param name="localPath">Путь к локальному файлу</param>
@@ -134,18 +133,9 @@ namespace CalvaRa.Helper.FTP
 			FtpWebRequest request = this.CreateRequest(CombinePath(this.currentDirectory, remoteFile), WebRequestMethods.Ftp.DownloadFile, type);
 			using (FtpWebResponse response = GetResponse(request))
 			{
-				try
+				using (FileStream file = File.Create(localPath))
 				{
-					using (FileStream file = File.Create(localPath))
-					{
-						CopyData(response.GetResponseStream(), file);
-					}
-				}
-				catch
-				{
-					try { File.Delete(localPath); }
-					catch { }
-					throw;
+					CopyData(response.GetResponseStream(), file);
 				}
 			}
 		}
@@ -194,13 +184,7 @@ namespace CalvaRa.Helper.FTP
 		/// <returns></returns>
 		private FtpWebRequest CreateRequest(string path, string method, FTPFileTransferType type)
 		{
-			string hostPart = this.host.Contains(":") && !this.host.StartsWith("[") ? "[" + this.host + "]" : this.host;
-
-			List<string> escaped = new List<string>();
-			foreach (string segment in path.Split('/'))
-				escaped.Add(Uri.EscapeDataString(segment));
-
-			Uri uri = new Uri("ftp://" + hostPart + ":" + this.port + "/" + string.Join("/", escaped));
+			Uri uri = new Uri("ftp://" + this.host + ":" + this.port + "/" + path);
 
 			FtpWebRequest request = (FtpWebRequest)WebRequest.Create(uri);
 			request.Method = method;
@@ -239,43 +223,14 @@ namespace CalvaRa.Helper.FTP
 		/// <param name="target">Поток назначения</param>
 		private static void CopyData(Stream source, Stream target)
 		{
-			byte[] buffer = new byte[81920];
 			try
 			{
-				while (true)
+				using (source)
 				{
-					int count;
-					try
-					{
-						count = source.Read(buffer, 0, buffer.Length);
-					}
-					catch (Exception exc) when (exc is IOException || exc is WebException || exc is ObjectDisposedException)
-					{
-						throw new Exception("Unable to read data from the server: " + exc.Message, exc);
-					}
-
-					if (count == 0)
-						break;
-					target.Write(buffer, 0, count);
+					source.CopyTo(target);
 				}
 			}
-			catch
-			{
-				try { source.Dispose(); }
-				catch { }
-				throw;
-			}
-
-			// закрытие потока ответа дочитывает итог передачи; ошибка здесь означает обрыв передачи данных
-			try
-			{
-				source.Dispose();
-			}
-			catch (WebException exc)
-			{
-				throw new Exception("Unable to read data from the server: " + WrapException(exc, false).Message, exc);
-			}
-			catch (IOException exc)
+			catch (Exception exc) when (exc is IOException || exc is WebException)
 			{
 				throw new Exception("Unable to read data from the server: " + exc.Message, exc);
 			}
@@ -319,34 +274,16 @@ namespace CalvaRa.Helper.FTP
 		}
 
 		/// <summary>
-		/// Объединяет текущий каталог с путём; путь, начинающийся с "/", отсчитывается от каталога входа.
-		/// Учитываются "." и ".."
+		/// Объединяет текущий каталог с путём; путь, начинающийся с "/", отсчитывается от каталога входа
 		/// </summary>
 		/// <param name="current">Текущий каталог</param>
 		/// <param name="path">Путь</param>
 		/// <returns></returns>
 		private static string CombinePath(string current, string path)
 		{
-			path = (path ?? string.Empty).Replace('\\', '/');
-
-			List<string> segments = new List<string>();
-			if (!path.StartsWith("/"))
-				segments.AddRange(current.Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries));
-
-			foreach (string segment in path.Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries))
-			{
-				if (segment == ".")
-					continue;
-				if (segment == "..")
-				{
-					if (segments.Count != 0)
-						segments.RemoveAt(segments.Count - 1);
-					continue;
-				}
-				segments.Add(segment);
-			}
-
-			return string.Join("/", segments);
+			if (path.StartsWith("/") || current.Length == 0)
+				return path.Trim('/');
+			return current + "/" + path.Trim('/');
 		}
 	}
 }

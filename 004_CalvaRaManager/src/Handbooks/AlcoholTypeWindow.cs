@@ -23,34 +23,19 @@ namespace CalvaRa.Manager.Handbooks
 			}
 			catch (Exception ex)
 			{
-				MessageBox.Show(string.Format(@"Во время загрузки справочника видов продукции произошла ошибка. {0}", ex.Message), @"Ошибка", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+				HandbookHelper.ShowError(@"загрузки справочника видов продукции", ex);
 			}
 		}
 
 		private void InitializeComponent()
 		{
-			grid = new DataGridView();
-			((System.ComponentModel.ISupportInitialize)grid).BeginInit();
+			var typeNameColumn = HandbookHelper.Column("TypeName", @"Вид продукции", 100);
+			typeNameColumn.AutoSizeMode = DataGridViewAutoSizeColumnMode.Fill;
+			grid = HandbookHelper.CreateGrid(HandbookHelper.Column("Code", @"Код", 60), typeNameColumn);
 			SuspendLayout();
-			// grid
-			grid.AllowUserToAddRows = false;
-			grid.AllowUserToDeleteRows = false;
-			grid.AutoGenerateColumns = false;
-			grid.Columns.AddRange(new DataGridViewColumn[]
-			                      	{
-			                      		new DataGridViewTextBoxColumn { Name = "Code", DataPropertyName = "Code", HeaderText = @"Код", Width = 60 },
-			                      		new DataGridViewTextBoxColumn { Name = "TypeName", DataPropertyName = "TypeName", HeaderText = @"Вид продукции", AutoSizeMode = DataGridViewAutoSizeColumnMode.Fill }
-			                      	});
-			grid.Dock = DockStyle.Fill;
-			grid.MultiSelect = false;
-			grid.ReadOnly = true;
-			grid.RowHeadersVisible = false;
-			grid.SelectionMode = DataGridViewSelectionMode.FullRowSelect;
-			// AlcoholTypeWindow
 			ClientSize = new Size(600, 450);
 			Controls.Add(grid);
 			Text = @"Виды алкогольной продукции";
-			((System.ComponentModel.ISupportInitialize)grid).EndInit();
 			ResumeLayout(false);
 		}
 	}

@@ -15,62 +15,23 @@ namespace CalvaRa.Manager.Handbooks
 	/// </summary>
 	public class CashRegistersWindow : Form
 	{
-		#region Designer
-
-		private FlowLayoutPanel buttonsPanel;
-		private Button addButton;
-		private Button deleteButton;
 		private DataGridView cashRegistersGrid;
-		private DataGridViewTextBoxColumn nameColumn;
-		private DataGridViewTextBoxColumn factoryNumberColumn;
 
 		private void InitializeComponent()
 		{
-			buttonsPanel = new FlowLayoutPanel();
-			addButton = new Button();
-			deleteButton = new Button();
-			cashRegistersGrid = new DataGridView();
-			nameColumn = new DataGridViewTextBoxColumn();
-			factoryNumberColumn = new DataGridViewTextBoxColumn();
+			cashRegistersGrid = HandbookHelper.CreateGrid(
+				HandbookHelper.Column("Name", @"Модель ККТ", 200),
+				HandbookHelper.Column("FactoryNumber", @"Заводской номер", 200));
 			SuspendLayout();
-			// buttonsPanel
-			buttonsPanel.Controls.AddRange(new Control[] { addButton, deleteButton });
-			buttonsPanel.Dock = DockStyle.Top;
-			buttonsPanel.Height = 33;
-			// addButton
-			addButton.Size = new Size(110, 25);
-			addButton.Text = @"Добавить";
-			addButton.Click += addButton_Click;
-			// deleteButton
-			deleteButton.Size = new Size(110, 25);
-			deleteButton.Text = @"Удалить";
-			deleteButton.Click += deleteButton_Click;
-			// cashRegistersGrid
-			nameColumn.DataPropertyName = "Name";
-			nameColumn.HeaderText = @"Модель ККТ";
-			nameColumn.Width = 200;
-			factoryNumberColumn.DataPropertyName = "FactoryNumber";
-			factoryNumberColumn.HeaderText = @"Заводской номер";
-			factoryNumberColumn.Width = 200;
-			cashRegistersGrid.AutoGenerateColumns = false;
-			cashRegistersGrid.Columns.AddRange(new DataGridViewColumn[] { nameColumn, factoryNumberColumn });
-			cashRegistersGrid.Dock = DockStyle.Fill;
-			cashRegistersGrid.ReadOnly = true;
-			cashRegistersGrid.AllowUserToAddRows = false;
-			cashRegistersGrid.AllowUserToDeleteRows = false;
-			cashRegistersGrid.SelectionMode = DataGridViewSelectionMode.FullRowSelect;
-			cashRegistersGrid.MultiSelect = false;
-			cashRegistersGrid.RowHeadersVisible = false;
-			// CashRegistersWindow
 			ClientSize = new Size(460, 320);
 			Controls.Add(cashRegistersGrid);
-			Controls.Add(buttonsPanel);
+			Controls.Add(HandbookHelper.CreateToolbar(
+				HandbookHelper.CreateButton(@"Добавить", 110, addButton_Click),
+				HandbookHelper.CreateButton(@"Удалить", 110, deleteButton_Click)));
 			Text = @"Список ККТ";
 			Load += CashRegistersWindow_Load;
 			ResumeLayout(false);
 		}
-
-		#endregion
 
 		public CashRegistersWindow()
 		{
@@ -88,7 +49,7 @@ namespace CalvaRa.Manager.Handbooks
 			}
 			catch (Exception ex)
 			{
-				MessageBox.Show(string.Format(@"Во время загрузки списка ККТ произошла ошибка. {0}", ex.Message), @"Ошибка", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+				HandbookHelper.ShowError(@"загрузки списка ККТ", ex);
 			}
 		}
 
@@ -108,29 +69,17 @@ namespace CalvaRa.Manager.Handbooks
 
 				while (dialog.ShowDialog() == DialogResult.OK)
 				{
-					try
+					var number = numberBox.Text.Trim();
+					if (number.Length == 0 || !InputChecker.IsOnlyDigits(number))
 					{
-						var number = numberBox.Text.Trim();
-						if (number.Length == 0 || !InputChecker.IsOnlyDigits(number))
-						{
-							MessageBox.Show(@"Заводской номер должен состоять только из цифр!", @"Внимание!", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
-							continue;
-						}
+						HandbookHelper.Warn(@"Заводской номер должен состоять только из цифр!");
+						continue;
+					}
 
-						new CashRegisterProvider().SaveOrUpdate(new CashRegister
-						                                        	{
-						                                        		Type = types[typeBox.SelectedIndex],
-						                                        		FactoryNumber = number
-						                                        	});
+					if (HandbookHelper.Run(@"добавления ККТ", () => new CashRegisterProvider().SaveOrUpdate(
+						new CashRegister { Type = types[typeBox.SelectedIndex], FactoryNumber = number })))
+					{
 						break;
-					}
-					catch (CalvaRaException ex)
-					{
-						MessageBox.Show(ex.Message, @"Ошибка", MessageBoxButtons.OK, MessageBoxIcon.Hand);
-					}
-					catch (Exception ex)
-					{
-						MessageBox.Show(string.Format(@"Во время добавления ККТ произошла ошибка. {0}", ex.Message), @"Ошибка", MessageBoxButtons.OK, MessageBoxIcon.Hand);
 					}
 				}
 			}
@@ -140,7 +89,7 @@ namespace CalvaRa.Manager.Handbooks
 
 		private void deleteButton_Click(object sender, EventArgs e)
 		{
-			var cashRegister = cashRegistersGrid.CurrentRow == null ? null : cashRegistersGrid.CurrentRow.DataBoundItem as CashRegister;
+			var cashRegister = HandbookHelper.Selected<CashRegister>(cashRegistersGrid);
 			if (cashRegister == null)
 			{
 				return;
@@ -150,24 +99,20 @@ namespace CalvaRa.Manager.Handbooks
 			{
 				if (new CheckProvider().ExistsCashregister(cashRegister.FactoryNumber))
 				{
-					MessageBox.Show(@"По данной ККТ имеются кассовые чеки. Удаление невозможно!", @"Внимание!", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+					HandbookHelper.Warn(@"По данной ККТ имеются кассовые чеки. Удаление невозможно!");
 					return;
 				}
 
-				if (MessageBox.Show(string.Format(@"Удалить ККТ с заводским номером {0}?", cashRegister.FactoryNumber), @"Внимание!", MessageBoxButtons.YesNo, MessageBoxIcon.Question) != DialogResult.Yes)
+				if (!HandbookHelper.Confirm(string.Format(@"Удалить ККТ с заводским номером {0}?", cashRegister.FactoryNumber)))
 				{
 					return;
 				}
 
 				new CashRegisterProvider().DeleteById(cashRegister.Id);
 			}
-			catch (CalvaRaException ex)
-			{
-				MessageBox.Show(ex.Message, @"Ошибка", MessageBoxButtons.OK, MessageBoxIcon.Hand);
-			}
 			catch (Exception ex)
 			{
-				MessageBox.Show(string.Format(@"Во время удаления ККТ произошла ошибка. {0}", ex.Message), @"Ошибка", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+				HandbookHelper.ShowFailure(@"удаления ККТ", ex);
 			}
 
 			LoadCashRegisters();

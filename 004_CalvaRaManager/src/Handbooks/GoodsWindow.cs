@@ -16,202 +16,66 @@ namespace CalvaRa.Manager.Handbooks
 	/// </summary>
 	public class GoodsWindow : Form
 	{
-		#region Designer
-
-		private FlowLayoutPanel buttonsPanel;
-		private Button addButton;
-		private Button editButton;
-		private Button deleteButton;
-		private Button exportButton;
 		private DataGridView goodsGrid;
-		private DataGridViewTextBoxColumn nameColumn;
-		private DataGridViewTextBoxColumn codeColumn;
-		private DataGridViewTextBoxColumn barcodeColumn;
-		private DataGridViewTextBoxColumn vendorcodeColumn;
 		private DataGridViewTextBoxColumn groupColumn;
-		private DataGridViewTextBoxColumn priceColumn;
-		private DataGridViewTextBoxColumn taxColumn;
-		private DataGridViewTextBoxColumn unitColumn;
-		private DataGridViewTextBoxColumn countColumn;
-		private Panel remainsPanel;
 		private DataGridView remainsGrid;
-		private DataGridViewTextBoxColumn storeColumn;
-		private DataGridViewTextBoxColumn remainsCountColumn;
-		private Panel stockPanel;
-		private Label storeLabel;
 		private ComboBox storeComboBox;
-		private Label targetLabel;
 		private ComboBox targetComboBox;
-		private Label countLabel;
 		private TextBox countTextBox;
-		private Button addCountButton;
-		private Button setCountButton;
-		private Button barterButton;
 
 		private void InitializeComponent()
 		{
-			buttonsPanel = new FlowLayoutPanel();
-			addButton = new Button();
-			editButton = new Button();
-			deleteButton = new Button();
-			exportButton = new Button();
-			goodsGrid = new DataGridView();
-			nameColumn = new DataGridViewTextBoxColumn();
-			codeColumn = new DataGridViewTextBoxColumn();
-			barcodeColumn = new DataGridViewTextBoxColumn();
-			vendorcodeColumn = new DataGridViewTextBoxColumn();
-			groupColumn = new DataGridViewTextBoxColumn();
-			priceColumn = new DataGridViewTextBoxColumn();
-			taxColumn = new DataGridViewTextBoxColumn();
-			unitColumn = new DataGridViewTextBoxColumn();
-			countColumn = new DataGridViewTextBoxColumn();
-			remainsPanel = new Panel();
-			remainsGrid = new DataGridView();
-			storeColumn = new DataGridViewTextBoxColumn();
-			remainsCountColumn = new DataGridViewTextBoxColumn();
-			stockPanel = new Panel();
-			storeLabel = new Label();
-			storeComboBox = new ComboBox();
-			targetLabel = new Label();
-			targetComboBox = new ComboBox();
-			countLabel = new Label();
-			countTextBox = new TextBox();
-			addCountButton = new Button();
-			setCountButton = new Button();
-			barterButton = new Button();
-			SuspendLayout();
-			// buttonsPanel
-			buttonsPanel.Controls.AddRange(new Control[] { addButton, editButton, deleteButton, exportButton });
-			buttonsPanel.Dock = DockStyle.Top;
-			buttonsPanel.Height = 33;
-			// addButton
-			addButton.Size = new Size(110, 25);
-			addButton.Text = @"Добавить";
-			addButton.Click += addButton_Click;
-			// editButton
-			editButton.Size = new Size(110, 25);
-			editButton.Text = @"Изменить";
-			editButton.Click += editButton_Click;
-			// deleteButton
-			deleteButton.Size = new Size(110, 25);
-			deleteButton.Text = @"Удалить";
-			deleteButton.Click += deleteButton_Click;
-			// exportButton
-			exportButton.Size = new Size(130, 25);
-			exportButton.Text = @"Экспорт в Excel";
-			exportButton.Click += exportButton_Click;
-			// goodsGrid
-			nameColumn.DataPropertyName = "GoodsName";
-			nameColumn.HeaderText = @"Название";
-			nameColumn.Width = 160;
-			codeColumn.DataPropertyName = "Code";
-			codeColumn.HeaderText = @"Код";
-			codeColumn.Width = 70;
-			barcodeColumn.DataPropertyName = "Barcode";
-			barcodeColumn.HeaderText = @"Штрих-код";
-			barcodeColumn.Width = 100;
-			vendorcodeColumn.DataPropertyName = "Vendorcode";
-			vendorcodeColumn.HeaderText = @"Артикул";
-			vendorcodeColumn.Width = 80;
-			groupColumn.DataPropertyName = "GroupId";
-			groupColumn.HeaderText = @"Группа";
-			groupColumn.Width = 110;
-			priceColumn.DataPropertyName = "Price";
-			priceColumn.HeaderText = @"Цена";
+			var priceColumn = HandbookHelper.Column("Price", @"Цена", 70);
 			priceColumn.DefaultCellStyle.Format = "N2";
-			priceColumn.Width = 70;
-			taxColumn.DataPropertyName = "TaxName";
-			taxColumn.HeaderText = @"Налог";
-			taxColumn.Width = 80;
-			unitColumn.DataPropertyName = "Unit";
-			unitColumn.HeaderText = @"Ед. изм.";
-			unitColumn.Width = 50;
-			countColumn.DataPropertyName = "Count";
-			countColumn.HeaderText = @"Остаток";
-			countColumn.Width = 70;
-			goodsGrid.AutoGenerateColumns = false;
-			goodsGrid.Columns.AddRange(new DataGridViewColumn[]
-			                           	{
-			                           		nameColumn, codeColumn, barcodeColumn, vendorcodeColumn, groupColumn, priceColumn,
-			                           		taxColumn, unitColumn, countColumn
-			                           	});
-			goodsGrid.Dock = DockStyle.Fill;
-			goodsGrid.ReadOnly = true;
-			goodsGrid.AllowUserToAddRows = false;
-			goodsGrid.AllowUserToDeleteRows = false;
-			goodsGrid.SelectionMode = DataGridViewSelectionMode.FullRowSelect;
-			goodsGrid.MultiSelect = false;
-			goodsGrid.RowHeadersVisible = false;
+			groupColumn = HandbookHelper.Column("GroupId", @"Группа", 110);
+			goodsGrid = HandbookHelper.CreateGrid(
+				HandbookHelper.Column("GoodsName", @"Название", 160),
+				HandbookHelper.Column("Code", @"Код", 70),
+				HandbookHelper.Column("Barcode", @"Штрих-код", 100),
+				HandbookHelper.Column("Vendorcode", @"Артикул", 80),
+				groupColumn,
+				priceColumn,
+				HandbookHelper.Column("TaxName", @"Налог", 80),
+				HandbookHelper.Column("Unit", @"Ед. изм.", 50),
+				HandbookHelper.Column("Count", @"Остаток", 70));
 			goodsGrid.CellFormatting += goodsGrid_CellFormatting;
 			goodsGrid.SelectionChanged += goodsGrid_SelectionChanged;
-			// remainsGrid
-			storeColumn.DataPropertyName = "StoreName";
-			storeColumn.HeaderText = @"Склад";
-			storeColumn.Width = 250;
-			remainsCountColumn.DataPropertyName = "Count";
-			remainsCountColumn.HeaderText = @"Количество";
-			remainsGrid.AutoGenerateColumns = false;
-			remainsGrid.Columns.AddRange(new DataGridViewColumn[] { storeColumn, remainsCountColumn });
-			remainsGrid.Dock = DockStyle.Fill;
-			remainsGrid.ReadOnly = true;
-			remainsGrid.AllowUserToAddRows = false;
-			remainsGrid.AllowUserToDeleteRows = false;
-			remainsGrid.SelectionMode = DataGridViewSelectionMode.FullRowSelect;
-			remainsGrid.MultiSelect = false;
-			remainsGrid.RowHeadersVisible = false;
-			// stockPanel
-			storeLabel.AutoSize = true;
-			storeLabel.Location = new Point(8, 9);
-			storeLabel.Text = @"Склад:";
-			storeComboBox.DropDownStyle = ComboBoxStyle.DropDownList;
-			storeComboBox.Location = new Point(100, 6);
-			storeComboBox.Size = new Size(200, 21);
-			targetLabel.AutoSize = true;
-			targetLabel.Location = new Point(8, 37);
-			targetLabel.Text = @"На склад:";
-			targetComboBox.DropDownStyle = ComboBoxStyle.DropDownList;
-			targetComboBox.Location = new Point(100, 34);
-			targetComboBox.Size = new Size(200, 21);
-			countLabel.AutoSize = true;
-			countLabel.Location = new Point(8, 65);
-			countLabel.Text = @"Количество:";
-			countTextBox.Location = new Point(100, 62);
-			countTextBox.Size = new Size(200, 21);
-			addCountButton.Location = new Point(8, 92);
-			addCountButton.Size = new Size(92, 25);
-			addCountButton.Text = @"Добавить";
+			remainsGrid = HandbookHelper.CreateGrid(
+				HandbookHelper.Column("StoreName", @"Склад", 250),
+				HandbookHelper.Column("Count", @"Количество", 100));
+			storeComboBox = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList, Location = new Point(100, 6), Size = new Size(200, 21) };
+			targetComboBox = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList, Location = new Point(100, 34), Size = new Size(200, 21) };
+			countTextBox = new TextBox { Location = new Point(100, 62), Size = new Size(200, 21) };
+			var addCountButton = new Button { Location = new Point(8, 92), Size = new Size(92, 25), Text = @"Добавить" };
 			addCountButton.Click += addCountButton_Click;
-			setCountButton.Location = new Point(104, 92);
-			setCountButton.Size = new Size(92, 25);
-			setCountButton.Text = @"Установить";
+			var setCountButton = new Button { Location = new Point(104, 92), Size = new Size(92, 25), Text = @"Установить" };
 			setCountButton.Click += setCountButton_Click;
-			barterButton.Location = new Point(200, 92);
-			barterButton.Size = new Size(100, 25);
-			barterButton.Text = @"Переместить";
+			var barterButton = new Button { Location = new Point(200, 92), Size = new Size(100, 25), Text = @"Переместить" };
 			barterButton.Click += barterButton_Click;
+			var stockPanel = new Panel { Dock = DockStyle.Right, Width = 310 };
 			stockPanel.Controls.AddRange(new Control[]
 			                             	{
-			                             		storeLabel, storeComboBox, targetLabel, targetComboBox, countLabel, countTextBox,
+			                             		new Label { AutoSize = true, Location = new Point(8, 9), Text = @"Склад:" }, storeComboBox,
+			                             		new Label { AutoSize = true, Location = new Point(8, 37), Text = @"На склад:" }, targetComboBox,
+			                             		new Label { AutoSize = true, Location = new Point(8, 65), Text = @"Количество:" }, countTextBox,
 			                             		addCountButton, setCountButton, barterButton
 			                             	});
-			stockPanel.Dock = DockStyle.Right;
-			stockPanel.Width = 310;
-			// remainsPanel
+			var remainsPanel = new Panel { Dock = DockStyle.Bottom, Height = 124 };
 			remainsPanel.Controls.Add(remainsGrid);
 			remainsPanel.Controls.Add(stockPanel);
-			remainsPanel.Dock = DockStyle.Bottom;
-			remainsPanel.Height = 124;
-			// GoodsWindow
+			SuspendLayout();
 			ClientSize = new Size(800, 330);
 			Controls.Add(goodsGrid);
 			Controls.Add(remainsPanel);
-			Controls.Add(buttonsPanel);
+			Controls.Add(HandbookHelper.CreateToolbar(
+				HandbookHelper.CreateButton(@"Добавить", 110, addButton_Click),
+				HandbookHelper.CreateButton(@"Изменить", 110, editButton_Click),
+				HandbookHelper.CreateButton(@"Удалить", 110, deleteButton_Click),
+				HandbookHelper.CreateButton(@"Экспорт в Excel", 130, exportButton_Click)));
 			Text = @"Товары";
 			Load += GoodsWindow_Load;
 			ResumeLayout(false);
 		}
-
-		#endregion
 
 		/// <summary>
 		/// Названия групп по их ИД для колонки "Группа".
@@ -230,7 +94,7 @@ namespace CalvaRa.Manager.Handbooks
 		{
 			get
 			{
-				return goodsGrid.CurrentRow == null ? null : goodsGrid.CurrentRow.DataBoundItem as Goods;
+				return HandbookHelper.Selected<Goods>(goodsGrid);
 			}
 		}
 
@@ -244,20 +108,12 @@ namespace CalvaRa.Manager.Handbooks
 				groupNames = new GroupProvider().GetAll().ToDictionary(x => x.GroupId, x => x.GroupName);
 				goodsGrid.DataSource = new GoodsProvider().GetGoods();
 
-				foreach (DataGridViewRow row in goodsGrid.Rows)
-				{
-					if (((Goods) row.DataBoundItem).GoodsId == selectedId)
-					{
-						goodsGrid.CurrentCell = row.Cells[0];
-						break;
-					}
-				}
-
+				HandbookHelper.SelectRow<Goods>(goodsGrid, x => x.GoodsId == selectedId);
 				LoadRemains();
 			}
 			catch (Exception ex)
 			{
-				MessageBox.Show(string.Format(@"Во время загрузки товаров произошла ошибка. {0}", ex.Message), @"Ошибка", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+				HandbookHelper.ShowError(@"загрузки товаров", ex);
 			}
 		}
 
@@ -273,7 +129,7 @@ namespace CalvaRa.Manager.Handbooks
 			}
 			catch (Exception ex)
 			{
-				MessageBox.Show(string.Format(@"Во время загрузки остатков произошла ошибка. {0}", ex.Message), @"Ошибка", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+				HandbookHelper.ShowError(@"загрузки остатков", ex);
 			}
 		}
 
@@ -300,7 +156,7 @@ namespace CalvaRa.Manager.Handbooks
 
 				while (dialog.ShowDialog() == DialogResult.OK)
 				{
-					try
+					if (HandbookHelper.Run(@"сохранения товара", () =>
 					{
 						goods.GoodsName = nameBox.Text.Trim();
 						goods.Code = NullIfEmpty(codeBox.Text);
@@ -310,17 +166,10 @@ namespace CalvaRa.Manager.Handbooks
 						goods.Price = DecimalParser.Parse(priceBox.Text);
 						goods.Tax = taxes[taxBox.SelectedIndex];
 						goods.Unit = NullIfEmpty(unitBox.Text);
-
 						new GoodsProvider().SaveOrUpdate(goods);
+					}))
+					{
 						break;
-					}
-					catch (CalvaRaException ex)
-					{
-						MessageBox.Show(ex.Message, @"Ошибка", MessageBoxButtons.OK, MessageBoxIcon.Hand);
-					}
-					catch (Exception ex)
-					{
-						MessageBox.Show(string.Format(@"Во время сохранения товара произошла ошибка. {0}", ex.Message), @"Ошибка", MessageBoxButtons.OK, MessageBoxIcon.Hand);
 					}
 				}
 			}
@@ -349,19 +198,7 @@ namespace CalvaRa.Manager.Handbooks
 				return;
 			}
 
-			try
-			{
-				change(goods.GoodsId, store.StoreId, (double) DecimalParser.Parse(countTextBox.Text));
-			}
-			catch (CalvaRaException ex)
-			{
-				MessageBox.Show(ex.Message, @"Ошибка", MessageBoxButtons.OK, MessageBoxIcon.Hand);
-			}
-			catch (Exception ex)
-			{
-				MessageBox.Show(string.Format(@"Во время изменения остатков произошла ошибка. {0}", ex.Message), @"Ошибка", MessageBoxButtons.OK, MessageBoxIcon.Hand);
-			}
-
+			HandbookHelper.Run(@"изменения остатков", () => change(goods.GoodsId, store.StoreId, (double) DecimalParser.Parse(countTextBox.Text)));
 			LoadGoods(goods.GoodsId);
 		}
 
@@ -379,7 +216,7 @@ namespace CalvaRa.Manager.Handbooks
 			}
 			catch (Exception ex)
 			{
-				MessageBox.Show(string.Format(@"Во время загрузки складов произошла ошибка. {0}", ex.Message), @"Ошибка", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+				HandbookHelper.ShowError(@"загрузки складов", ex);
 			}
 
 			LoadGoods(0);
@@ -420,7 +257,7 @@ namespace CalvaRa.Manager.Handbooks
 			}
 			catch (Exception ex)
 			{
-				MessageBox.Show(string.Format(@"Во время загрузки товара произошла ошибка. {0}", ex.Message), @"Ошибка", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+				HandbookHelper.ShowError(@"загрузки товара", ex);
 			}
 		}
 
@@ -436,24 +273,20 @@ namespace CalvaRa.Manager.Handbooks
 			{
 				if (!new RemainsProvider().IsZeroRemains(goods.GoodsId))
 				{
-					MessageBox.Show(@"Товар имеется на складах. Удаление невозможно!", @"Внимание!", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+					HandbookHelper.Warn(@"Товар имеется на складах. Удаление невозможно!");
 					return;
 				}
 
-				if (MessageBox.Show(string.Format(@"Удалить товар ""{0}""?", goods.GoodsName), @"Внимание!", MessageBoxButtons.YesNo, MessageBoxIcon.Question) != DialogResult.Yes)
+				if (!HandbookHelper.Confirm(string.Format(@"Удалить товар ""{0}""?", goods.GoodsName)))
 				{
 					return;
 				}
 
 				new GoodsProvider().MarkAsDeleted(goods.GoodsId);
 			}
-			catch (CalvaRaException ex)
-			{
-				MessageBox.Show(ex.Message, @"Ошибка", MessageBoxButtons.OK, MessageBoxIcon.Hand);
-			}
 			catch (Exception ex)
 			{
-				MessageBox.Show(string.Format(@"Во время удаления товара произошла ошибка. {0}", ex.Message), @"Ошибка", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+				HandbookHelper.ShowFailure(@"удаления товара", ex);
 			}
 
 			LoadGoods(0);
@@ -461,23 +294,7 @@ namespace CalvaRa.Manager.Handbooks
 
 		private void exportButton_Click(object sender, EventArgs e)
 		{
-			try
-			{
-				SaveFileDialog dialog = new SaveFileDialog();
-				dialog.Filter = @"Excel (*.xls) | *.xls";
-				dialog.FileName = @"Goods.xls";
-				dialog.InitialDirectory = Environment.CurrentDirectory;
-
-				if (dialog.ShowDialog() == DialogResult.OK)
-				{
-					ExportFacade.ExportGoods(new GoodsProvider().GetGoods(), dialog.FileName);
-					MessageBox.Show(@"Экспорт успешно выполнен", @"Сообщение", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
-				}
-			}
-			catch (Exception ex)
-			{
-				MessageBox.Show(string.Format(@"Во время экспорта произошла ошибка. {0}", ex.Message), @"Ошибка", MessageBoxButtons.OK, MessageBoxIcon.Hand);
-			}
+			HandbookHelper.Export(@"Goods.xls", file => ExportFacade.ExportGoods(new GoodsProvider().GetGoods(), file));
 		}
 
 		private void addCountButton_Click(object sender, EventArgs e)

@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using CalvaRa.Core.Logic;
 using CalvaRa.Core.Model;
 using CalvaRa.Core.Providers;
-using CalvaRa.Helper;
 
 namespace CalvaRa.Manager.Handbooks
 {
@@ -15,63 +14,24 @@ namespace CalvaRa.Manager.Handbooks
 	/// </summary>
 	public class GroupsWindow : Form
 	{
-		#region Designer
-
-		private FlowLayoutPanel buttonsPanel;
-		private Button addButton;
-		private Button editButton;
-		private Button deleteButton;
-		private Button moveButton;
-		private Button exportButton;
 		private TreeView groupsTree;
 
 		private void InitializeComponent()
 		{
-			buttonsPanel = new FlowLayoutPanel();
-			addButton = new Button();
-			editButton = new Button();
-			deleteButton = new Button();
-			moveButton = new Button();
-			exportButton = new Button();
-			groupsTree = new TreeView();
+			groupsTree = new TreeView { Dock = DockStyle.Fill, HideSelection = false };
 			SuspendLayout();
-			// buttonsPanel
-			buttonsPanel.Controls.AddRange(new Control[] { addButton, editButton, deleteButton, moveButton, exportButton });
-			buttonsPanel.Dock = DockStyle.Top;
-			buttonsPanel.Height = 33;
-			// addButton
-			addButton.Size = new Size(110, 25);
-			addButton.Text = @"Добавить";
-			addButton.Click += addButton_Click;
-			// editButton
-			editButton.Size = new Size(110, 25);
-			editButton.Text = @"Изменить";
-			editButton.Click += editButton_Click;
-			// deleteButton
-			deleteButton.Size = new Size(110, 25);
-			deleteButton.Text = @"Удалить";
-			deleteButton.Click += deleteButton_Click;
-			// moveButton
-			moveButton.Size = new Size(110, 25);
-			moveButton.Text = @"Переместить";
-			moveButton.Click += moveButton_Click;
-			// exportButton
-			exportButton.Size = new Size(130, 25);
-			exportButton.Text = @"Экспорт в Excel";
-			exportButton.Click += exportButton_Click;
-			// groupsTree
-			groupsTree.Dock = DockStyle.Fill;
-			groupsTree.HideSelection = false;
-			// GroupsWindow
 			ClientSize = new Size(610, 320);
 			Controls.Add(groupsTree);
-			Controls.Add(buttonsPanel);
+			Controls.Add(HandbookHelper.CreateToolbar(
+				HandbookHelper.CreateButton(@"Добавить", 110, addButton_Click),
+				HandbookHelper.CreateButton(@"Изменить", 110, editButton_Click),
+				HandbookHelper.CreateButton(@"Удалить", 110, deleteButton_Click),
+				HandbookHelper.CreateButton(@"Переместить", 110, moveButton_Click),
+				HandbookHelper.CreateButton(@"Экспорт в Excel", 130, exportButton_Click)));
 			Text = @"Группы товаров";
 			Load += GroupsWindow_Load;
 			ResumeLayout(false);
 		}
-
-		#endregion
 
 		public GroupsWindow()
 		{
@@ -117,7 +77,7 @@ namespace CalvaRa.Manager.Handbooks
 			}
 			catch (Exception ex)
 			{
-				MessageBox.Show(string.Format(@"Во время загрузки групп товаров произошла ошибка. {0}", ex.Message), @"Ошибка", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+				HandbookHelper.ShowError(@"загрузки групп товаров", ex);
 			}
 		}
 
@@ -126,8 +86,7 @@ namespace CalvaRa.Manager.Handbooks
 		/// </summary>
 		private static TreeNode CreateNode(Group group, IList<Group> groups, Dictionary<int, TreeNode> nodes)
 		{
-			var node = new TreeNode(group.GroupName);
-			node.Tag = group;
+			var node = new TreeNode(group.GroupName) { Tag = group };
 			nodes[group.GroupId] = node;
 
 			foreach (var child in groups.Where(x => x.ParentGroup == group.GroupId))
@@ -136,27 +95,6 @@ namespace CalvaRa.Manager.Handbooks
 			}
 
 			return node;
-		}
-
-		/// <summary>
-		/// Запрашивает название и описание группы; false, если пользователь отказался.
-		/// </summary>
-		private static bool AskGroup(string caption, ref string name, ref string description)
-		{
-			using (var dialog = new InputDialog(caption))
-			{
-				var nameBox = dialog.AddText(@"Название:", name);
-				var descriptionBox = dialog.AddText(@"Описание:", description);
-
-				if (dialog.ShowDialog() != DialogResult.OK)
-				{
-					return false;
-				}
-
-				name = nameBox.Text.Trim();
-				description = descriptionBox.Text.Trim();
-				return true;
-			}
 		}
 
 		private void GroupsWindow_Load(object sender, EventArgs e)
@@ -174,24 +112,12 @@ namespace CalvaRa.Manager.Handbooks
 
 			string name = string.Empty;
 			string description = string.Empty;
-			if (!AskGroup(@"Новая группа", ref name, ref description))
+			if (!HandbookHelper.AskNameAndDescription(@"Новая группа", ref name, ref description))
 			{
 				return;
 			}
 
-			try
-			{
-				new GroupProvider().AddGroup(name, parent.GroupId, description);
-			}
-			catch (CalvaRaException ex)
-			{
-				MessageBox.Show(ex.Message, @"Ошибка", MessageBoxButtons.OK, MessageBoxIcon.Hand);
-			}
-			catch (Exception ex)
-			{
-				MessageBox.Show(string.Format(@"Во время добавления группы произошла ошибка. {0}", ex.Message), @"Ошибка", MessageBoxButtons.OK, MessageBoxIcon.Hand);
-			}
-
+			HandbookHelper.Run(@"добавления группы", () => new GroupProvider().AddGroup(name, parent.GroupId, description));
 			LoadGroups(parent.GroupId);
 		}
 
@@ -205,24 +131,12 @@ namespace CalvaRa.Manager.Handbooks
 
 			string name = group.GroupName;
 			string description = group.Description;
-			if (!AskGroup(@"Изменение группы", ref name, ref description))
+			if (!HandbookHelper.AskNameAndDescription(@"Изменение группы", ref name, ref description))
 			{
 				return;
 			}
 
-			try
-			{
-				new GroupProvider().EditGroup(group.GroupId, name, description);
-			}
-			catch (CalvaRaException ex)
-			{
-				MessageBox.Show(ex.Message, @"Ошибка", MessageBoxButtons.OK, MessageBoxIcon.Hand);
-			}
-			catch (Exception ex)
-			{
-				MessageBox.Show(string.Format(@"Во время изменения группы произошла ошибка. {0}", ex.Message), @"Ошибка", MessageBoxButtons.OK, MessageBoxIcon.Hand);
-			}
-
+			HandbookHelper.Run(@"изменения группы", () => new GroupProvider().EditGroup(group.GroupId, name, description));
 			LoadGroups(group.GroupId);
 		}
 
@@ -238,36 +152,32 @@ namespace CalvaRa.Manager.Handbooks
 			{
 				if (group.ParentGroup == null)
 				{
-					MessageBox.Show(@"Корневую группу удалить нельзя!", @"Внимание!", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+					HandbookHelper.Warn(@"Корневую группу удалить нельзя!");
 					return;
 				}
 
 				if (new GroupProvider().GetAll().Any(x => x.ParentGroup == group.GroupId))
 				{
-					MessageBox.Show(@"Группа содержит подгруппы. Удаление невозможно!", @"Внимание!", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+					HandbookHelper.Warn(@"Группа содержит подгруппы. Удаление невозможно!");
 					return;
 				}
 
 				if (!new GoodsProvider().IsEmptyGroup(group.GroupId))
 				{
-					MessageBox.Show(@"Группа содержит товары. Удаление невозможно!", @"Внимание!", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+					HandbookHelper.Warn(@"Группа содержит товары. Удаление невозможно!");
 					return;
 				}
 
-				if (MessageBox.Show(string.Format(@"Удалить группу ""{0}""?", group.GroupName), @"Внимание!", MessageBoxButtons.YesNo, MessageBoxIcon.Question) != DialogResult.Yes)
+				if (!HandbookHelper.Confirm(string.Format(@"Удалить группу ""{0}""?", group.GroupName)))
 				{
 					return;
 				}
 
 				new GroupProvider().DeleteById(group.GroupId);
 			}
-			catch (CalvaRaException ex)
-			{
-				MessageBox.Show(ex.Message, @"Ошибка", MessageBoxButtons.OK, MessageBoxIcon.Hand);
-			}
 			catch (Exception ex)
 			{
-				MessageBox.Show(string.Format(@"Во время удаления группы произошла ошибка. {0}", ex.Message), @"Ошибка", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+				HandbookHelper.ShowFailure(@"удаления группы", ex);
 			}
 
 			LoadGroups(group.ParentGroup ?? 0);
@@ -297,13 +207,9 @@ namespace CalvaRa.Manager.Handbooks
 					new GroupProvider().ChangeParent(group.GroupId, ((Group) targetBox.SelectedItem).GroupId);
 				}
 			}
-			catch (CalvaRaException ex)
-			{
-				MessageBox.Show(ex.Message, @"Ошибка", MessageBoxButtons.OK, MessageBoxIcon.Hand);
-			}
 			catch (Exception ex)
 			{
-				MessageBox.Show(string.Format(@"Во время перемещения группы произошла ошибка. {0}", ex.Message), @"Ошибка", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+				HandbookHelper.ShowFailure(@"перемещения группы", ex);
 			}
 
 			LoadGroups(group.GroupId);
@@ -311,23 +217,7 @@ namespace CalvaRa.Manager.Handbooks
 
 		private void exportButton_Click(object sender, EventArgs e)
 		{
-			try
-			{
-				SaveFileDialog dialog = new SaveFileDialog();
-				dialog.Filter = @"Excel (*.xls) | *.xls";
-				dialog.FileName = @"Groups.xls";
-				dialog.InitialDirectory = Environment.CurrentDirectory;
-
-				if (dialog.ShowDialog() == DialogResult.OK)
-				{
-					ExportFacade.ExportGroups(new GroupProvider().GetAll().ToList(), dialog.FileName);
-					MessageBox.Show(@"Экспорт успешно выполнен", @"Сообщение", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
-				}
-			}
-			catch (Exception ex)
-			{
-				MessageBox.Show(string.Format(@"Во время экспорта произошла ошибка. {0}", ex.Message), @"Ошибка", MessageBoxButtons.OK, MessageBoxIcon.Hand);
-			}
+			HandbookHelper.Export(@"Groups.xls", file => ExportFacade.ExportGroups(new GroupProvider().GetAll().ToList(), file));
 		}
 	}
 }

@@ -9,8 +9,6 @@ namespace CalvaRa.Manager.Handbooks
 	/// </summary>
 	public class InputDialog : Form
 	{
-		#region Designer
-
 		private Button okButton;
 		private Button cancelButton;
 
@@ -21,20 +19,9 @@ namespace CalvaRa.Manager.Handbooks
 
 		private void InitializeComponent()
 		{
-			okButton = new Button();
-			cancelButton = new Button();
+			okButton = new Button { DialogResult = DialogResult.OK, Size = new Size(90, 25), TabIndex = 100, Text = @"ОК" };
+			cancelButton = new Button { DialogResult = DialogResult.Cancel, Size = new Size(90, 25), TabIndex = 101, Text = @"Отмена" };
 			SuspendLayout();
-			// okButton
-			okButton.DialogResult = DialogResult.OK;
-			okButton.Size = new Size(90, 25);
-			okButton.TabIndex = 100;
-			okButton.Text = @"ОК";
-			// cancelButton
-			cancelButton.DialogResult = DialogResult.Cancel;
-			cancelButton.Size = new Size(90, 25);
-			cancelButton.TabIndex = 101;
-			cancelButton.Text = @"Отмена";
-			// InputDialog
 			AcceptButton = okButton;
 			CancelButton = cancelButton;
 			Controls.Add(okButton);
@@ -47,8 +34,6 @@ namespace CalvaRa.Manager.Handbooks
 			PlaceButtons();
 			ResumeLayout(false);
 		}
-
-		#endregion
 
 		/// <summary>
 		/// Создаёт пустой диалог с заголовком caption.
@@ -64,8 +49,7 @@ namespace CalvaRa.Manager.Handbooks
 		/// </summary>
 		public TextBox AddText(string label, string value)
 		{
-			var textBox = new TextBox();
-			textBox.Text = value ?? string.Empty;
+			var textBox = new TextBox { Text = value ?? string.Empty };
 			AddRow(label, textBox);
 			return textBox;
 		}
@@ -75,9 +59,7 @@ namespace CalvaRa.Manager.Handbooks
 		/// </summary>
 		public ComboBox AddCombo(string label, IEnumerable items, string displayMember)
 		{
-			var comboBox = new ComboBox();
-			comboBox.DropDownStyle = ComboBoxStyle.DropDownList;
-			comboBox.DisplayMember = displayMember ?? string.Empty;
+			var comboBox = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList, DisplayMember = displayMember ?? string.Empty };
 			foreach (var item in items)
 			{
 				comboBox.Items.Add(item);
@@ -96,14 +78,10 @@ namespace CalvaRa.Manager.Handbooks
 		private void AddRow(string text, Control control)
 		{
 			int top = 12 + rows * 30;
-			var label = new Label();
-			label.AutoSize = true;
-			label.Location = new Point(12, top + 3);
-			label.Text = text;
 			control.Location = new Point(140, top);
 			control.Size = new Size(260, 21);
 			control.TabIndex = rows;
-			Controls.Add(label);
+			Controls.Add(new Label { AutoSize = true, Location = new Point(12, top + 3), Text = text });
 			Controls.Add(control);
 			rows++;
 			PlaceButtons();

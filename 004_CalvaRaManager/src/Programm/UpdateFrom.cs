@@ -5,6 +5,7 @@ using System.Reflection;
 using System.Windows.Forms;
 using CalvaRa.Helper;
 using CalvaRa.Helper.FTP;
+using CalvaRa.Manager.Settings;
 
 namespace CalvaRa.Manager.Programm
 {
@@ -14,11 +15,8 @@ namespace CalvaRa.Manager.Programm
 	/// </summary>
 	public class UpdateFrom : Form
 	{
-		private Label currentLabel;
 		private Label serverLabel;
 		private Label resultLabel;
-		private Button checkButton;
-		private Button closeButton;
 
 		/// <summary>
 		/// Версия программы.
@@ -28,53 +26,17 @@ namespace CalvaRa.Manager.Programm
 		public UpdateFrom()
 		{
 			InitializeComponent();
-
-			currentLabel.Text = string.Format(@"Установленная версия: {0}", currentVersion);
 		}
 
 		private void InitializeComponent()
 		{
-			currentLabel = new Label();
-			serverLabel = new Label();
-			resultLabel = new Label();
-			checkButton = new Button();
-			closeButton = new Button();
-			SuspendLayout();
-			// currentLabel
-			currentLabel.AutoSize = true;
-			currentLabel.Location = new Point(12, 12);
-			// serverLabel
-			serverLabel.AutoSize = true;
-			serverLabel.Location = new Point(12, 34);
-			// resultLabel
-			resultLabel.AutoSize = true;
+			DialogLayout.AddLabel(this, 12, string.Format(@"Установленная версия: {0}", currentVersion));
+			serverLabel = DialogLayout.AddLabel(this, 34, null);
+			resultLabel = DialogLayout.AddLabel(this, 60, null);
 			resultLabel.Font = new Font(Font, FontStyle.Bold);
-			resultLabel.Location = new Point(12, 60);
-			// checkButton
-			checkButton.Location = new Point(196, 90);
-			checkButton.Size = new Size(75, 23);
-			checkButton.TabIndex = 0;
-			checkButton.Text = "Проверить";
-			checkButton.Click += checkButton_Click;
-			// closeButton
-			closeButton.DialogResult = DialogResult.Cancel;
-			closeButton.Location = new Point(277, 90);
-			closeButton.Size = new Size(75, 23);
-			closeButton.TabIndex = 1;
-			closeButton.Text = "Закрыть";
-			// UpdateFrom
-			CancelButton = closeButton;
-			ClientSize = new Size(364, 125);
-			Controls.AddRange(new Control[] { currentLabel, serverLabel, resultLabel, checkButton, closeButton });
-			FormBorderStyle = FormBorderStyle.FixedDialog;
-			MaximizeBox = false;
-			MinimizeBox = false;
-			ShowInTaskbar = false;
-			StartPosition = FormStartPosition.CenterParent;
-			Text = "Проверка обновлений";
+			DialogLayout.AddButtons(this, @"Проверка обновлений", 364, 90, @"Проверить", @"Закрыть").Click += checkButton_Click;
+			AcceptButton = null;
 			Shown += checkButton_Click;
-			ResumeLayout(false);
-			PerformLayout();
 		}
 
 		/// <summary>

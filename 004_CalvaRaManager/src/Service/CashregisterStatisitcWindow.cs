@@ -1,11 +1,9 @@
 using System;
 using System.Collections.Generic;
-using System.Drawing;
 using System.Windows.Forms;
 using CalvaRa.Core.Logic;
 using CalvaRa.Core.Model.Filters;
 using CalvaRa.Core.Model.ViewModel;
-using CalvaRa.Helper;
 using CalvaRa.Helper.Enums;
 
 namespace CalvaRa.Manager.Service
@@ -15,7 +13,6 @@ namespace CalvaRa.Manager.Service
 	/// </summary>
 	public class CashregisterStatisitcWindow : Form
 	{
-		private FlowLayoutPanel filterPanel;
 		private DateTimePicker upDatePicker;
 		private DateTimePicker toDatePicker;
 		private ComboBox payTypeCombo;
@@ -36,45 +33,26 @@ namespace CalvaRa.Manager.Service
 
 		private void InitializeComponent()
 		{
-			filterPanel = new FlowLayoutPanel();
-			filterPanel.Dock = DockStyle.Top;
-			filterPanel.AutoSize = true;
+			FlowLayoutPanel filterPanel = ReportControls.CreateFilterPanel();
 			upDatePicker = ReportControls.AddField(filterPanel, @"Дата с:", ReportControls.CreateDatePicker(false));
 			toDatePicker = ReportControls.AddField(filterPanel, @"Дата по:", ReportControls.CreateDatePicker(true));
 			payTypeCombo = ReportControls.AddField(filterPanel, @"Оплата:", ReportControls.CreateEnumCombo(typeof(PayTypeEnum), @"любая"));
 			calculationTypeCombo = ReportControls.AddField(filterPanel, @"Тип:", ReportControls.CreateEnumCombo(typeof(CalculationTypeEnum), @"любой"));
 			tillCombo = ReportControls.AddField(filterPanel, @"ККТ:", ReportControls.CreateCombo(@"любая"));
-			filterPanel.Controls.Add(ReportControls.CreateButton(@"Показать", showButton_Click));
-			filterPanel.Controls.Add(ReportControls.CreateButton(@"Экспорт в Excel", exportButton_Click));
 
 			statisticGrid = ReportControls.CreateGrid();
-			ReportControls.AddColumn(statisticGrid, "FactoryNumber", @"Номер ККТ", 150, null);
-			ReportControls.AddColumn(statisticGrid, "CashregisterType", @"Модель ККТ", 200, null);
-			ReportControls.AddColumn(statisticGrid, "CheckCount", @"Чеков", 90, null);
+			ReportControls.AddColumn(statisticGrid, "FactoryNumber", @"Номер ККТ", 150);
+			ReportControls.AddColumn(statisticGrid, "CashregisterType", @"Модель ККТ", 200);
+			ReportControls.AddColumn(statisticGrid, "CheckCount", @"Чеков", 90);
 			ReportControls.AddColumn(statisticGrid, "Sum", @"На сумму", 110, @"N2");
 
-			Controls.Add(statisticGrid);
-			Controls.Add(filterPanel);
-			ClientSize = new Size(900, 480);
-			Text = @"Статистика по ККТ";
-			Load += CashregisterStatisitcWindow_Load;
-		}
-
-		private void CashregisterStatisitcWindow_Load(object sender, EventArgs e)
-		{
-			try
-			{
-				ReportControls.FillTills(tillCombo);
-			}
-			catch (Exception ex)
-			{
-				MessageBox.Show(string.Format(@"Во время загрузки списка ККТ произошла ошибка. {0}", ex.Message), @"Ошибка", MessageBoxButtons.OK, MessageBoxIcon.Hand);
-			}
+			ReportControls.LayOutReport(this, @"Статистика по ККТ", 480, filterPanel, statisticGrid, showButton_Click, exportButton_Click);
+			Load += (sender, e) => ReportControls.Run(@"загрузки списка ККТ", () => ReportControls.FillTills(tillCombo));
 		}
 
 		private void showButton_Click(object sender, EventArgs e)
 		{
-			try
+			ReportControls.Run(@"формирования отчета", () =>
 			{
 				CashregisterStatisticFilter filter = new CashregisterStatisticFilter
 				{
@@ -88,26 +66,12 @@ namespace CalvaRa.Manager.Service
 				shownStatistics = ReportFacade.FindCashregisterStatisticByFilter(filter);
 				shownFilter = filter;
 				statisticGrid.DataSource = shownStatistics;
-			}
-			catch (CalvaRaException ex)
-			{
-				MessageBox.Show(ex.Message, @"Ошибка", MessageBoxButtons.OK, MessageBoxIcon.Hand);
-			}
-			catch (Exception ex)
-			{
-				MessageBox.Show(string.Format(@"Во время формирования отчета произошла ошибка. {0}", ex.Message), @"Ошибка", MessageBoxButtons.OK, MessageBoxIcon.Hand);
-			}
+			});
 		}
 
 		private void exportButton_Click(object sender, EventArgs e)
 		{
-			if (shownFilter == null)
-			{
-				ReportControls.ShowNotReady();
-				return;
-			}
-
-			ReportControls.Export(@"Statistics.xls", fileName => ExportFacade.ExportStatistics(shownStatistics, shownFilter, fileName));
+			ReportControls.Export(shownFilter != null, @"Statistics.xls", fileName => ExportFacade.ExportStatistics(shownStatistics, shownFilter, fileName));
 		}
 	}
 }

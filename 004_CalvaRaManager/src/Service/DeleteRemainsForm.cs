@@ -1,8 +1,6 @@
 using System;
-using System.Drawing;
 using System.Windows.Forms;
 using CalvaRa.Core.Providers;
-using CalvaRa.Helper;
 
 namespace CalvaRa.Manager.Service
 {
@@ -11,11 +9,7 @@ namespace CalvaRa.Manager.Service
 	/// </summary>
 	public class DeleteRemainsForm : Form
 	{
-		private FlowLayoutPanel storePanel;
-		private FlowLayoutPanel buttonsPanel;
 		private ComboBox storeCombo;
-		private Button clearButton;
-		private Button cancelButton;
 
 		public DeleteRemainsForm()
 		{
@@ -24,50 +18,16 @@ namespace CalvaRa.Manager.Service
 
 		private void InitializeComponent()
 		{
-			storePanel = new FlowLayoutPanel();
-			storePanel.Dock = DockStyle.Fill;
+			FlowLayoutPanel storePanel = new FlowLayoutPanel();
 			storeCombo = ReportControls.AddField(storePanel, @"Склад:", ReportControls.CreateCombo(@"Все склады"));
 			storeCombo.Width = 200;
-
-			clearButton = ReportControls.CreateButton(@"Очистить", clearButton_Click);
-			cancelButton = ReportControls.CreateButton(@"Отмена", null);
-			cancelButton.DialogResult = DialogResult.Cancel;
-
-			buttonsPanel = new FlowLayoutPanel();
-			buttonsPanel.Dock = DockStyle.Bottom;
-			buttonsPanel.FlowDirection = FlowDirection.RightToLeft;
-			buttonsPanel.Height = 36;
-			buttonsPanel.Controls.Add(cancelButton);
-			buttonsPanel.Controls.Add(clearButton);
-
-			Controls.Add(storePanel);
-			Controls.Add(buttonsPanel);
-			ClientSize = new Size(300, 80);
-			FormBorderStyle = FormBorderStyle.FixedDialog;
-			MaximizeBox = false;
-			MinimizeBox = false;
-			ShowInTaskbar = false;
-			StartPosition = FormStartPosition.CenterParent;
-			CancelButton = cancelButton;
-			Text = @"Очистка остатков товаров";
-			Load += DeleteRemainsForm_Load;
-		}
-
-		private void DeleteRemainsForm_Load(object sender, EventArgs e)
-		{
-			try
-			{
-				ReportControls.FillStores(storeCombo);
-			}
-			catch (Exception ex)
-			{
-				MessageBox.Show(string.Format(@"Во время загрузки списка складов произошла ошибка. {0}", ex.Message), @"Ошибка", MessageBoxButtons.OK, MessageBoxIcon.Hand);
-			}
+			ReportControls.LayOutDialog(this, @"Очистка остатков товаров", 80, storePanel, @"Очистить", clearButton_Click);
+			Load += (sender, e) => ReportControls.Run(@"загрузки списка складов", () => ReportControls.FillStores(storeCombo));
 		}
 
 		private void clearButton_Click(object sender, EventArgs e)
 		{
-			try
+			ReportControls.Run(@"очистки остатков", () =>
 			{
 				int? storeId = (int?)ReportControls.GetValue(storeCombo);
 				string question = storeId.HasValue
@@ -90,15 +50,7 @@ namespace CalvaRa.Manager.Service
 
 				MessageBox.Show(@"Остатки товаров очищены", @"Сообщение", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
 				DialogResult = DialogResult.OK;
-			}
-			catch (CalvaRaException ex)
-			{
-				MessageBox.Show(ex.Message, @"Ошибка", MessageBoxButtons.OK, MessageBoxIcon.Hand);
-			}
-			catch (Exception ex)
-			{
-				MessageBox.Show(string.Format(@"Во время очистки остатков произошла ошибка. {0}", ex.Message), @"Ошибка", MessageBoxButtons.OK, MessageBoxIcon.Hand);
-			}
+			});
 		}
 	}
 }

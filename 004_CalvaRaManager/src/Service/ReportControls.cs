@@ -1,12 +1,13 @@
 using System;
 using System.Drawing;
+using System.Linq;
 using System.Windows.Forms;
-using CalvaRa.Core.Model;
 using CalvaRa.Core.Model.Filters;
 using CalvaRa.Core.Providers;
 using CalvaRa.Helper;
 using CalvaRa.Helper.Enums;
 using CalvaRa.Helper.Validation;
+using CalvaRa.Manager.Settings;
 
 namespace CalvaRa.Manager.Service
 {
@@ -41,18 +42,8 @@ namespace CalvaRa.Manager.Service
 		/// </summary>
 		public static T AddField<T>(Control parent, string caption, T control) where T : Control
 		{
-			FlowLayoutPanel field = new FlowLayoutPanel();
-			field.AutoSize = true;
-			field.WrapContents = false;
-			field.Margin = new Padding(0);
-
-			Label label = new Label();
-			label.Text = caption;
-			label.AutoSize = true;
-			label.MinimumSize = new Size(60, 0);
-			label.Margin = new Padding(3, 7, 0, 0);
-
-			field.Controls.Add(label);
+			FlowLayoutPanel field = new FlowLayoutPanel { AutoSize = true, WrapContents = false, Margin = new Padding(0) };
+			field.Controls.Add(new Label { Text = caption, AutoSize = true, MinimumSize = new Size(60, 0), Margin = new Padding(3, 7, 0, 0) });
 			field.Controls.Add(control);
 			parent.Controls.Add(field);
 			return control;
@@ -63,12 +54,13 @@ namespace CalvaRa.Manager.Service
 		/// </summary>
 		public static DateTimePicker CreateDatePicker(bool endOfDay)
 		{
-			DateTimePicker picker = new DateTimePicker();
-			picker.Format = DateTimePickerFormat.Custom;
-			picker.CustomFormat = @"dd.MM.yyyy HH:mm";
-			picker.Width = 130;
-			picker.Value = endOfDay ? DateTime.Today.AddDays(1).AddSeconds(-1) : DateTime.Today;
-			return picker;
+			return new DateTimePicker
+			{
+				Format = DateTimePickerFormat.Custom,
+				CustomFormat = @"dd.MM.yyyy HH:mm",
+				Width = 130,
+				Value = endOfDay ? DateTime.Today.AddDays(1).AddSeconds(-1) : DateTime.Today
+			};
 		}
 
 		/// <summary>
@@ -76,10 +68,7 @@ namespace CalvaRa.Manager.Service
 		/// </summary>
 		public static ComboBox CreateCombo(string anyText)
 		{
-			ComboBox combo = new ComboBox();
-			combo.DropDownStyle = ComboBoxStyle.DropDownList;
-			combo.Width = 140;
-			combo.DropDownWidth = 220;
+			ComboBox combo = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList, Width = 140, DropDownWidth = 220 };
 			combo.Items.Add(new FilterItem(anyText, null));
 			combo.SelectedIndex = 0;
 			return combo;
@@ -103,10 +92,7 @@ namespace CalvaRa.Manager.Service
 		/// </summary>
 		public static void FillTills(ComboBox combo)
 		{
-			foreach (CashRegister till in new CashRegisterProvider().GetAll())
-			{
-				combo.Items.Add(new FilterItem(string.Format(@"{0} ({1})", till.FactoryNumber, till.Name), till.FactoryNumber));
-			}
+			combo.Items.AddRange(new CashRegisterProvider().GetAll().Select(x => new FilterItem(string.Format(@"{0} ({1})", x.FactoryNumber, x.Name), x.FactoryNumber)).ToArray());
 		}
 
 		/// <summary>
@@ -114,10 +100,7 @@ namespace CalvaRa.Manager.Service
 		/// </summary>
 		public static void FillGroups(ComboBox combo)
 		{
-			foreach (Group group in new GroupProvider().GetAll())
-			{
-				combo.Items.Add(new FilterItem(group.GroupName, group.GroupId));
-			}
+			combo.Items.AddRange(new GroupProvider().GetAll().Select(x => new FilterItem(x.GroupName, x.GroupId)).ToArray());
 		}
 
 		/// <summary>
@@ -125,10 +108,7 @@ namespace CalvaRa.Manager.Service
 		/// </summary>
 		public static void FillStores(ComboBox combo)
 		{
-			foreach (Store store in new StoreProvider().GetAll())
-			{
-				combo.Items.Add(new FilterItem(store.StoreName, store.StoreId));
-			}
+			combo.Items.AddRange(new StoreProvider().GetAll().Select(x => new FilterItem(x.StoreName, x.StoreId)).ToArray());
 		}
 
 		/// <summary>
@@ -145,28 +125,25 @@ namespace CalvaRa.Manager.Service
 		/// </summary>
 		public static DataGridView CreateGrid()
 		{
-			DataGridView grid = new DataGridView();
-			grid.AutoGenerateColumns = false;
-			grid.ReadOnly = true;
-			grid.AllowUserToAddRows = false;
-			grid.AllowUserToDeleteRows = false;
-			grid.SelectionMode = DataGridViewSelectionMode.FullRowSelect;
-			grid.MultiSelect = false;
-			grid.RowHeadersVisible = false;
-			grid.Dock = DockStyle.Fill;
-			return grid;
+			return new DataGridView
+			{
+				AutoGenerateColumns = false,
+				ReadOnly = true,
+				AllowUserToAddRows = false,
+				AllowUserToDeleteRows = false,
+				SelectionMode = DataGridViewSelectionMode.FullRowSelect,
+				MultiSelect = false,
+				RowHeadersVisible = false,
+				Dock = DockStyle.Fill
+			};
 		}
 
 		/// <summary>
 		/// Добавляет в таблицу колонку, связанную со свойством записи
 		/// </summary>
-		public static void AddColumn(DataGridView grid, string property, string header, int width, string format)
+		public static void AddColumn(DataGridView grid, string property, string header, int width, string format = null)
 		{
-			DataGridViewTextBoxColumn column = new DataGridViewTextBoxColumn();
-			column.Name = property + "Column";
-			column.DataPropertyName = property;
-			column.HeaderText = header;
-			column.Width = width;
+			DataGridViewTextBoxColumn column = new DataGridViewTextBoxColumn { Name = property + "Column", DataPropertyName = property, HeaderText = header, Width = width };
 			column.DefaultCellStyle.Format = format;
 			grid.Columns.Add(column);
 		}
@@ -176,30 +153,60 @@ namespace CalvaRa.Manager.Service
 		/// </summary>
 		public static Button CreateButton(string text, EventHandler click)
 		{
-			Button button = new Button();
-			button.Text = text;
-			button.AutoSize = true;
+			Button button = new Button { Text = text, AutoSize = true };
 			button.Click += click;
 			return button;
 		}
 
 		/// <summary>
-		/// Спрашивает имя файла и выполняет экспорт в Excel
+		/// Панель фильтра вверху окна отчета
 		/// </summary>
-		public static void Export(string fileName, Action<string> export)
+		public static FlowLayoutPanel CreateFilterPanel()
+		{
+			return new FlowLayoutPanel { Dock = DockStyle.Top, AutoSize = true };
+		}
+
+		/// <summary>
+		/// Раскладывает окно отчета: кнопки «Показать» и «Экспорт в Excel» после полей фильтра, панель фильтра сверху, таблица под ней
+		/// </summary>
+		public static void LayOutReport(Form form, string title, int height, FlowLayoutPanel filterPanel, DataGridView grid, EventHandler show, EventHandler export)
+		{
+			filterPanel.Controls.Add(CreateButton(@"Показать", show));
+			filterPanel.Controls.Add(CreateButton(@"Экспорт в Excel", export));
+			form.Controls.Add(grid);
+			form.Controls.Add(filterPanel);
+			form.ClientSize = new Size(900, height);
+			form.Text = title;
+		}
+
+		/// <summary>
+		/// Раскладывает диалог очистки: панель полей, под ней кнопки действия и «Отмена»
+		/// </summary>
+		public static void LayOutDialog(Form form, string title, int height, FlowLayoutPanel fieldsPanel, string actionText, EventHandler action)
+		{
+			Button cancelButton = CreateButton(@"Отмена", null);
+			cancelButton.DialogResult = DialogResult.Cancel;
+
+			FlowLayoutPanel buttonsPanel = new FlowLayoutPanel { Dock = DockStyle.Bottom, FlowDirection = FlowDirection.RightToLeft, Height = 36 };
+			buttonsPanel.Controls.Add(cancelButton);
+			buttonsPanel.Controls.Add(CreateButton(actionText, action));
+
+			fieldsPanel.Dock = DockStyle.Fill;
+			form.Controls.Add(fieldsPanel);
+			form.Controls.Add(buttonsPanel);
+			form.ClientSize = new Size(300, height);
+			form.CancelButton = cancelButton;
+			DialogLayout.MakeDialog(form, title);
+		}
+
+		/// <summary>
+		/// Выполняет действие; ошибку показывает сообщением «Во время {action} произошла ошибка»
+		/// </summary>
+		public static void Run(string action, Action work)
 		{
 			try
 			{
-				SaveFileDialog dialog = new SaveFileDialog();
-				dialog.Filter = @"Excel (*.xls) | *.xls";
-				dialog.FileName = fileName;
-				dialog.InitialDirectory = Environment.CurrentDirectory;
-
-				if (dialog.ShowDialog() == DialogResult.OK)
-				{
-					export(dialog.FileName);
-					MessageBox.Show(@"Экспорт успешно выполнен", @"Сообщение", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
-				}
+				work();
 			}
 			catch (CalvaRaException ex)
 			{
@@ -207,16 +214,31 @@ namespace CalvaRa.Manager.Service
 			}
 			catch (Exception ex)
 			{
-				MessageBox.Show(string.Format(@"Во время экспорта произошла ошибка. {0}", ex.Message), @"Ошибка", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+				MessageBox.Show(string.Format(@"Во время {0} произошла ошибка. {1}", action, ex.Message), @"Ошибка", MessageBoxButtons.OK, MessageBoxIcon.Hand);
 			}
 		}
 
 		/// <summary>
-		/// Сообщение, если экспорт запрошен до формирования отчета
+		/// Спрашивает имя файла и выполняет экспорт в Excel; если отчет еще не сформирован (ready = false), просит его сформировать
 		/// </summary>
-		public static void ShowNotReady()
+		public static void Export(bool ready, string fileName, Action<string> export)
 		{
-			MessageBox.Show(@"Сначала сформируйте отчет кнопкой «Показать».", @"Внимание!", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+			if (!ready)
+			{
+				DialogLayout.Warn(@"Сначала сформируйте отчет кнопкой «Показать».");
+				return;
+			}
+
+			Run(@"экспорта", () =>
+			{
+				SaveFileDialog dialog = new SaveFileDialog { Filter = @"Excel (*.xls) | *.xls", FileName = fileName, InitialDirectory = Environment.CurrentDirectory };
+
+				if (dialog.ShowDialog() == DialogResult.OK)
+				{
+					export(dialog.FileName);
+					MessageBox.Show(@"Экспорт успешно выполнен", @"Сообщение", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+				}
+			});
 		}
 	}
 
@@ -234,9 +256,9 @@ namespace CalvaRa.Manager.Service
 		private readonly ComboBox tillCombo;
 
 		/// <summary>
-		/// Создает поля фильтра в указанной панели
+		/// Создает поля фильтра в указанной панели; список ККТ заполняется при загрузке окна
 		/// </summary>
-		public CheckFilterInputs(Control parent)
+		public CheckFilterInputs(Form form, Control parent)
 		{
 			upDatePicker = ReportControls.AddField(parent, @"Дата с:", ReportControls.CreateDatePicker(false));
 			toDatePicker = ReportControls.AddField(parent, @"Дата по:", ReportControls.CreateDatePicker(true));
@@ -245,14 +267,7 @@ namespace CalvaRa.Manager.Service
 			payTypeCombo = ReportControls.AddField(parent, @"Оплата:", ReportControls.CreateEnumCombo(typeof(PayTypeEnum), @"любая"));
 			calculationTypeCombo = ReportControls.AddField(parent, @"Тип:", ReportControls.CreateEnumCombo(typeof(CalculationTypeEnum), @"любой"));
 			tillCombo = ReportControls.AddField(parent, @"ККТ:", ReportControls.CreateCombo(@"любая"));
-		}
-
-		/// <summary>
-		/// Заполняет список ККТ из базы
-		/// </summary>
-		public void FillTills()
-		{
-			ReportControls.FillTills(tillCombo);
+			form.Load += (sender, e) => ReportControls.Run(@"загрузки списка ККТ", () => ReportControls.FillTills(tillCombo));
 		}
 
 		/// <summary>
@@ -262,12 +277,12 @@ namespace CalvaRa.Manager.Service
 		{
 			if (!InputChecker.IsOnlyDigits(sessionBox.Text.Trim()))
 			{
-				MessageBox.Show(@"Номер смены должен содержать только цифры!", @"Внимание!", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+				DialogLayout.Warn(@"Номер смены должен содержать только цифры!");
 				return null;
 			}
 			if (!InputChecker.IsOnlyDigits(numberBox.Text.Trim()))
 			{
-				MessageBox.Show(@"Номер чека должен содержать только цифры!", @"Внимание!", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+				DialogLayout.Warn(@"Номер чека должен содержать только цифры!");
 				return null;
 			}
 

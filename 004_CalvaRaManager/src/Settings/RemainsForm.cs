@@ -15,12 +15,7 @@ namespace CalvaRa.Manager.Settings
 	/// </summary>
 	public class RemainsForm : Form
 	{
-		private Label storesLabel;
 		private ListBox storesListBox;
-		private Button upButton;
-		private Button downButton;
-		private Button okButton;
-		private Button cancelButton;
 
 		public RemainsForm(RemainsSettings settings)
 		{
@@ -31,19 +26,8 @@ namespace CalvaRa.Manager.Settings
 				IList<Store> stores = new StoreProvider().GetAll();
 
 				// Сначала склады в сохраненном порядке, затем остальные.
-				foreach (int id in settings.Priority)
-				{
-					Store store = stores.FirstOrDefault(x => x.StoreId == id);
-					if (store != null)
-					{
-						storesListBox.Items.Add(store);
-					}
-				}
-
-				foreach (Store store in stores.Where(x => !settings.Priority.Contains(x.StoreId)))
-				{
-					storesListBox.Items.Add(store);
-				}
+				storesListBox.Items.AddRange(settings.Priority.Select(id => stores.FirstOrDefault(x => x.StoreId == id)).Where(x => x != null)
+					.Concat(stores.Where(x => !settings.Priority.Contains(x.StoreId))).ToArray());
 			}
 			catch (CalvaRaException ex)
 			{
@@ -62,58 +46,11 @@ namespace CalvaRa.Manager.Settings
 
 		private void InitializeComponent()
 		{
-			storesLabel = new Label();
-			storesListBox = new ListBox();
-			upButton = new Button();
-			downButton = new Button();
-			okButton = new Button();
-			cancelButton = new Button();
-			SuspendLayout();
-			// storesLabel
-			storesLabel.AutoSize = true;
-			storesLabel.Location = new Point(12, 9);
-			storesLabel.Text = "Порядок списания остатков со складов:";
-			// storesListBox
-			storesListBox.Location = new Point(12, 28);
-			storesListBox.Size = new Size(260, 160);
-			storesListBox.TabIndex = 0;
-			// upButton
-			upButton.Location = new Point(282, 28);
-			upButton.Size = new Size(75, 23);
-			upButton.TabIndex = 1;
-			upButton.Text = "Вверх";
-			upButton.Click += upButton_Click;
-			// downButton
-			downButton.Location = new Point(282, 57);
-			downButton.Size = new Size(75, 23);
-			downButton.TabIndex = 2;
-			downButton.Text = "Вниз";
-			downButton.Click += downButton_Click;
-			// okButton
-			okButton.Location = new Point(201, 200);
-			okButton.Size = new Size(75, 23);
-			okButton.TabIndex = 3;
-			okButton.Text = "ОК";
-			okButton.Click += okButton_Click;
-			// cancelButton
-			cancelButton.DialogResult = DialogResult.Cancel;
-			cancelButton.Location = new Point(282, 200);
-			cancelButton.Size = new Size(75, 23);
-			cancelButton.TabIndex = 4;
-			cancelButton.Text = "Отмена";
-			// RemainsForm
-			AcceptButton = okButton;
-			CancelButton = cancelButton;
-			ClientSize = new Size(369, 235);
-			Controls.AddRange(new Control[] { storesLabel, storesListBox, upButton, downButton, okButton, cancelButton });
-			FormBorderStyle = FormBorderStyle.FixedDialog;
-			MaximizeBox = false;
-			MinimizeBox = false;
-			ShowInTaskbar = false;
-			StartPosition = FormStartPosition.CenterParent;
-			Text = "Списание остатков";
-			ResumeLayout(false);
-			PerformLayout();
+			DialogLayout.AddLabel(this, 9, @"Порядок списания остатков со складов:");
+			storesListBox = DialogLayout.Place(this, new ListBox { Size = new Size(260, 160) }, 12, 28);
+			DialogLayout.AddButton(this, @"Вверх", 282, 28).Click += (sender, e) => MoveSelected(-1);
+			DialogLayout.AddButton(this, @"Вниз", 282, 57).Click += (sender, e) => MoveSelected(1);
+			DialogLayout.AddButtons(this, @"Списание остатков", 369, 200).Click += okButton_Click;
 		}
 
 		/// <summary>
@@ -135,22 +72,9 @@ namespace CalvaRa.Manager.Settings
 			storesListBox.SelectedIndex = target;
 		}
 
-		private void upButton_Click(object sender, EventArgs e)
-		{
-			MoveSelected(-1);
-		}
-
-		private void downButton_Click(object sender, EventArgs e)
-		{
-			MoveSelected(1);
-		}
-
 		private void okButton_Click(object sender, EventArgs e)
 		{
-			Settings = new RemainsSettings
-			           	{
-			           		Priority = storesListBox.Items.Cast<Store>().Select(x => x.StoreId).ToList()
-			           	};
+			Settings = new RemainsSettings { Priority = storesListBox.Items.Cast<Store>().Select(x => x.StoreId).ToList() };
 			DialogResult = DialogResult.OK;
 		}
 	}

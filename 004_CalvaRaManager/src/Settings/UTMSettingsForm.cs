@@ -1,8 +1,6 @@
 using System;
-using System.Drawing;
 using System.Windows.Forms;
 using CalvaRa.Helper.Settings;
-using CalvaRa.Helper.Validation;
 
 namespace CalvaRa.Manager.Settings
 {
@@ -11,14 +9,9 @@ namespace CalvaRa.Manager.Settings
 	/// </summary>
 	public class UTMSettingsForm : Form
 	{
-		private Label addressLabel;
 		private TextBox addressTextBox;
-		private Label portLabel;
 		private TextBox portTextBox;
-		private Label timeoutLabel;
 		private TextBox timeoutTextBox;
-		private Button okButton;
-		private Button cancelButton;
 
 		public UTMSettingsForm(UTMSettings settings)
 		{
@@ -36,64 +29,10 @@ namespace CalvaRa.Manager.Settings
 
 		private void InitializeComponent()
 		{
-			addressLabel = new Label();
-			addressTextBox = new TextBox();
-			portLabel = new Label();
-			portTextBox = new TextBox();
-			timeoutLabel = new Label();
-			timeoutTextBox = new TextBox();
-			okButton = new Button();
-			cancelButton = new Button();
-			SuspendLayout();
-			// addressLabel
-			addressLabel.AutoSize = true;
-			addressLabel.Location = new Point(12, 15);
-			addressLabel.Text = "Адрес УТМ:";
-			// addressTextBox
-			addressTextBox.Location = new Point(140, 12);
-			addressTextBox.Size = new Size(190, 20);
-			addressTextBox.TabIndex = 0;
-			// portLabel
-			portLabel.AutoSize = true;
-			portLabel.Location = new Point(12, 41);
-			portLabel.Text = "Порт:";
-			// portTextBox
-			portTextBox.Location = new Point(140, 38);
-			portTextBox.Size = new Size(80, 20);
-			portTextBox.TabIndex = 1;
-			// timeoutLabel
-			timeoutLabel.AutoSize = true;
-			timeoutLabel.Location = new Point(12, 67);
-			timeoutLabel.Text = "Время ожидания, с:";
-			// timeoutTextBox
-			timeoutTextBox.Location = new Point(140, 64);
-			timeoutTextBox.Size = new Size(80, 20);
-			timeoutTextBox.TabIndex = 2;
-			// okButton
-			okButton.Location = new Point(174, 96);
-			okButton.Size = new Size(75, 23);
-			okButton.TabIndex = 3;
-			okButton.Text = "ОК";
-			okButton.Click += okButton_Click;
-			// cancelButton
-			cancelButton.DialogResult = DialogResult.Cancel;
-			cancelButton.Location = new Point(255, 96);
-			cancelButton.Size = new Size(75, 23);
-			cancelButton.TabIndex = 4;
-			cancelButton.Text = "Отмена";
-			// UTMSettingsForm
-			AcceptButton = okButton;
-			CancelButton = cancelButton;
-			ClientSize = new Size(342, 131);
-			Controls.AddRange(new Control[] { addressLabel, addressTextBox, portLabel, portTextBox, timeoutLabel, timeoutTextBox, okButton, cancelButton });
-			FormBorderStyle = FormBorderStyle.FixedDialog;
-			MaximizeBox = false;
-			MinimizeBox = false;
-			ShowInTaskbar = false;
-			StartPosition = FormStartPosition.CenterParent;
-			Text = "Подключение к УТМ";
-			ResumeLayout(false);
-			PerformLayout();
+			addressTextBox = DialogLayout.AddField(this, 0, @"Адрес УТМ:", 140, 190);
+			portTextBox = DialogLayout.AddField(this, 1, @"Порт:", 140, 80);
+			timeoutTextBox = DialogLayout.AddField(this, 2, @"Время ожидания, с:", 140, 80);
+			DialogLayout.AddButtons(this, @"Подключение к УТМ", 342, 96).Click += okButton_Click;
 		}
 
 		private void okButton_Click(object sender, EventArgs e)
@@ -101,24 +40,13 @@ namespace CalvaRa.Manager.Settings
 			int port;
 			int timeout;
 
-			if (!InputChecker.IsOnlyDigits(portTextBox.Text) || !int.TryParse(portTextBox.Text, out port))
+			if (!DialogLayout.TryGetNumber(portTextBox, @"Порт должен состоять только из цифр!", out port)
+				|| !DialogLayout.TryGetNumber(timeoutTextBox, @"Время ожидания должно состоять только из цифр!", out timeout))
 			{
-				MessageBox.Show(@"Порт должен состоять только из цифр!", @"Внимание!", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
 				return;
 			}
 
-			if (!InputChecker.IsOnlyDigits(timeoutTextBox.Text) || !int.TryParse(timeoutTextBox.Text, out timeout))
-			{
-				MessageBox.Show(@"Время ожидания должно состоять только из цифр!", @"Внимание!", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
-				return;
-			}
-
-			Settings = new UTMSettings
-			           	{
-			           		IP = addressTextBox.Text,
-			           		Port = port,
-			           		Timeout = timeout
-			           	};
+			Settings = new UTMSettings { IP = addressTextBox.Text, Port = port, Timeout = timeout };
 			DialogResult = DialogResult.OK;
 		}
 	}
