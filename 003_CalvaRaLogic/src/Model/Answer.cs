@@ -10,8 +10,5 @@ namespace CalvaRa.Logic.Model
     {
         [XmlElement("url")]
         public string Url { get; set; }
-
-        [XmlElement("ver")]
-        public string Version { get; set; }
     }
 }
