@@ -634,13 +634,9 @@ namespace CalvaRa.Manager
 
 			try
 			{
-				// The server object is created only once, on the first successful launch. Later
-				// changes to the IP or port in the server settings do not reach an existing
-				// instance, because it is reused here as it is.
-				if (Server == null)
-				{
-					Server = new TCPServer(ServerSettings.IP, ServerSettings.Port);
-				}
+				// The server is built from the current settings at each launch, so a changed IP or
+				// port takes effect at the next start.
+				Server = new TCPServer(ServerSettings.IP, ServerSettings.Port);
 
 				Server.Start();
 				остановитьToolStripMenuItem.Text = @"Остановить сервер";
@@ -654,6 +650,7 @@ namespace CalvaRa.Manager
 			}
 			catch (Exception e)
 			{
+				остановитьToolStripMenuItem.Text = @"Запустить сервер";
 				MessageBox.Show(string.Format(@"Во время запуска кассового сервера произошла ошибка. {0}", e.Message),
 				                @"Ошибка!", MessageBoxButtons.OK, MessageBoxIcon.Hand);
 				return;
@@ -1367,8 +1364,7 @@ namespace CalvaRa.Manager
 				if (settings.ShowDialog() == DialogResult.OK)
 				{
 					// The new settings are saved but not applied to the running server; the
-					// message asks the user to stop and start it. Because LaunchServer reuses an
-					// existing server object, the new IP or port may still not take effect.
+					// message asks the user to stop and start it.
 					Serializer<TCPServerSettings>.Instance = ServerSettings = settings.Settings;
 					Serializer<TCPServerSettings>.Serialize();
 

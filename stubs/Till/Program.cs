@@ -1,5 +1,5 @@
-// Stand-in for a till (ККТ), which can't be had here: sends one receipt to the cash server the way
-// shared/PLAN.md's protocol says and prints the server's answer.
+// Stand-in for a till (ККТ), which can't be had here: sends one receipt to the cash server in the
+// protocol that CalvaRa.Manager.Net.TCPServer describes and prints the server's answer.
 // Usage: Till.exe HOST PORT FACTORYNUMBER CHECK.xml  (CHECK.xml: a CalvaRa.Core.Model.Check written by XmlSerializer)
 using System;
 using System.IO;
