@@ -1,5 +1,6 @@
 using System;
 using System.Windows.Forms;
+using CalvaRa.Helper;
 using CalvaRa.Helper.Files;
 
 namespace CalvaRa.Manager
@@ -12,7 +13,15 @@ namespace CalvaRa.Manager
 		[STAThread]
 		private static void Main()
 		{
-			DirectoriesAndFilesChecker.CheckAndCreateDirectories();
+			try
+			{
+				DirectoriesAndFilesChecker.CheckAndCreateDirectories();
+			}
+			catch (CalvaRaException e)
+			{
+				MessageBox.Show(e.Message, @"Ошибка!", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+				return;
+			}
 
 			Application.EnableVisualStyles();
 			Application.SetCompatibleTextRenderingDefault(false);

@@ -44,6 +44,15 @@ namespace Microsoft.Office.Interop.Excel
                 return active.Sheets;
             }
         }
+
+        /// <summary>
+        /// Завершает приложение: закрывает все открытые книги без сохранения
+        /// </summary>
+        public void Quit()
+        {
+            while (workbooks.Active != null)
+                workbooks.Active.Close(null, null, null);
+        }
     }
 
     /// <summary>

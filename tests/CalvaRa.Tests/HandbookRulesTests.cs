@@ -70,6 +70,8 @@ namespace CalvaRa.Tests
 
             Assert.Equal("Попытка нарушения структуры дерева!",
                 Assert.Throws<CalvaRaException>(() => provider.ChangeParent(drinks, juices)).Message);
+            Assert.Equal("Попытка нарушения структуры дерева!",
+                Assert.Throws<CalvaRaException>(() => provider.ChangeParent(drinks, drinks)).Message);
             Assert.Equal(1, provider.GetById(drinks).ParentGroup);
 
             provider.ChangeParent(drinks, bread);
@@ -85,12 +87,30 @@ namespace CalvaRa.Tests
             var provider = new StoreProvider();
             provider.AddStore("Зал", null);
             int hall = provider.GetAll().Single(x => x.StoreName == "Зал").StoreId;
+            Store main = provider.GetById(1);
+            main.IsDefault = false;
+            provider.SaveOrUpdate(main);
 
             provider.MarkAsDefault(hall);
             Assert.Equal(new[] { hall }, provider.GetAll().Where(x => x.IsDefault).Select(x => x.StoreId));
 
             provider.MarkAsDefault(hall);
             Assert.Equal(new[] { hall }, provider.GetAll().Where(x => x.IsDefault).Select(x => x.StoreId));
+        }
+
+        [Fact]
+        public void CashRegisterIsSavedAgainUnderItsOwnNumberButNoOtherTakesIt()
+        {
+            TestDb.Reset();
+            var provider = new CashRegisterProvider();
+            CashRegister till = provider.SaveOrUpdate(new CashRegister { Type = CashRegisterType.FiscalRegistrar, FactoryNumber = "0001" });
+
+            till.Type = CashRegisterType.Autonomous;
+            provider.SaveOrUpdate(till);
+
+            Assert.Equal("ККТ с таким заводским номером уже существует!",
+                Assert.Throws<CalvaRaException>(() => provider.SaveOrUpdate(new CashRegister { Type = CashRegisterType.FiscalRegistrar, FactoryNumber = "0001" })).Message);
+            Assert.Equal(CashRegisterType.Autonomous, Assert.Single(provider.GetAll()).Type);
         }
 
         [Fact]

@@ -106,6 +106,11 @@ namespace CalvaRa.Tests
             Assert.Equal("Справочник складов", lines[0]);
             Assert.Equal("ID\tНазвание склада\tОписание\tОсновной склад", lines[2]);
             Assert.StartsWith("1\tОсновной склад\t", lines[3]);
+
+            // A group whose parent is not among the exported ones shows the parent's id.
+            new GroupProvider().AddGroup("Напитки", 1, null);
+            ExportFacade.ExportGroups(new GroupProvider().GetAll().Where(x => x.GroupId != 1).ToList(), path);
+            Assert.Equal("2\tНапитки\t\t1", File.ReadAllLines(path)[3]);
         }
 
         [Fact]

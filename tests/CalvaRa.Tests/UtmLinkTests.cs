@@ -119,6 +119,24 @@ namespace CalvaRa.Tests
             Assert.Equal("ООО \"Импорт\"", product.ImporterName);
         }
 
+        /// <summary>
+        /// A list the database refuses (a partner with no INN, a product with no capacity) is not
+        /// imported, and the error reaches UTMWorker, which keeps the document for a retry.
+        /// </summary>
+        [Fact]
+        public void ImportThatFailsIsRolledBackAndReported()
+        {
+            TestDb.Reset();
+            var clients = new ClientParser().Parse(PartnerList.Replace("<oref:INN>7701234567</oref:INN>", string.Empty));
+            var products = new ProductParser().Parse(ProductList.Replace("<pref:Capacity>0.7500</pref:Capacity>", string.Empty));
+
+            Assert.ThrowsAny<Exception>(() => new OrganizationProvider().UpdateOrganization(clients));
+            Assert.ThrowsAny<Exception>(() => new AlcoholProductProvider().UpdateProducts(products));
+
+            Assert.Empty(new OrganizationProvider().GetAll());
+            Assert.Empty(new AlcoholProductProvider().GetProducts());
+        }
+
         [Fact]
         public void QueryPostedThroughHttpSenderArrivesAsXmlFileAndItsIdIsRead()
         {

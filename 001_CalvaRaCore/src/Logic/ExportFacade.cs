@@ -13,7 +13,7 @@ namespace CalvaRa.Core.Logic
     /// Each export starts its own hidden Excel instance and builds one sheet. The sheet has a title
     /// in row 1 and the export time in row 2. A filter line follows in row 3 where a filter is
     /// given. Then come a bordered header row and one bordered row per record. The file is saved,
-    /// and the COM objects are released.
+    /// Excel is told to quit, and the COM objects are released.
     /// </summary>
     public static class ExportFacade
     {
@@ -81,6 +81,8 @@ namespace CalvaRa.Core.Logic
 
             // The workbook is closed before its COM references are released.
             wB.Close(Type.Missing, Type.Missing, Type.Missing);
+            // Excel is told to quit, so the hidden instance does not outlive the export.
+            exApp.Quit();
             // References are released from the innermost object outward, and the Application goes
             // last.
             ExcelHelper.ReleaseObject(excelsheets);
@@ -129,9 +131,9 @@ namespace CalvaRa.Core.Logic
                 wS.Cells[row, 1].Value = gr.GroupId.ToString();
                 wS.Cells[row, 2].Value = gr.GroupName;
                 wS.Cells[row, 3].Value = gr.Description;
-                // The parent's name is looked up only among the groups passed in, so a parent must
-                // be in the same list for its name to appear.
-                wS.Cells[row, 4].Value = gr.ParentGroup.HasValue ? groups.FirstOrDefault(x => x.GroupId == gr.ParentGroup.Value).GroupName : "-";
+                // The parent's name is looked up only among the groups passed in; a parent that is
+                // not in the same list is written as its id.
+                wS.Cells[row, 4].Value = gr.ParentGroup.HasValue ? groups.Where(x => x.GroupId == gr.ParentGroup.Value).Select(x => x.GroupName).DefaultIfEmpty(gr.ParentGroup.Value.ToString()).First() : "-";
 
                 for (int i = 1; i <= 4; i++)
                     BorderAround((Range) wS.Cells[row, i]);
@@ -143,6 +145,7 @@ namespace CalvaRa.Core.Logic
             );
 
             wB.Close(Type.Missing, Type.Missing, Type.Missing);
+            exApp.Quit();
             ExcelHelper.ReleaseObject(excelsheets);
             ExcelHelper.ReleaseObject(wS);
             ExcelHelper.ReleaseObject(wB);
@@ -216,6 +219,7 @@ namespace CalvaRa.Core.Logic
             );
 
             wB.Close(Type.Missing, Type.Missing, Type.Missing);
+            exApp.Quit();
             ExcelHelper.ReleaseObject(excelsheets);
             ExcelHelper.ReleaseObject(wS);
             ExcelHelper.ReleaseObject(wB);
@@ -294,6 +298,7 @@ namespace CalvaRa.Core.Logic
             );
 
             wB.Close(Type.Missing, Type.Missing, Type.Missing);
+            exApp.Quit();
             ExcelHelper.ReleaseObject(excelsheets);
             ExcelHelper.ReleaseObject(wS);
             ExcelHelper.ReleaseObject(wB);
@@ -363,6 +368,7 @@ namespace CalvaRa.Core.Logic
             );
 
             wB.Close(Type.Missing, Type.Missing, Type.Missing);
+            exApp.Quit();
             ExcelHelper.ReleaseObject(excelsheets);
             ExcelHelper.ReleaseObject(wS);
             ExcelHelper.ReleaseObject(wB);
@@ -429,6 +435,7 @@ namespace CalvaRa.Core.Logic
             );
 
             wB.Close(Type.Missing, Type.Missing, Type.Missing);
+            exApp.Quit();
             ExcelHelper.ReleaseObject(excelsheets);
             ExcelHelper.ReleaseObject(wS);
             ExcelHelper.ReleaseObject(wB);
@@ -493,6 +500,7 @@ namespace CalvaRa.Core.Logic
             );
 
             wB.Close(Type.Missing, Type.Missing, Type.Missing);
+            exApp.Quit();
             ExcelHelper.ReleaseObject(excelsheets);
             ExcelHelper.ReleaseObject(wS);
             ExcelHelper.ReleaseObject(wB);

@@ -116,12 +116,12 @@ namespace CalvaRa.Core.Providers
                     catch (Exception ex)
                     {
                         // On any failure the whole import is rolled back and the exception is
-                        // swallowed, so the caller cannot tell a failed import from a successful
-                        // one.
+                        // passed on to the caller.
                         if (transaction != null)
                         {
                             transaction.Rollback();
                         }
+                        throw;
                     }
                 }
             }

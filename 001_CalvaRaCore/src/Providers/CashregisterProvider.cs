@@ -24,12 +24,11 @@ namespace CalvaRa.Core.Providers
         }
 
         /// <summary>
-        /// The uniqueness check runs before every save, including updates of an existing register,
-        /// so re-saving a register under its own number is rejected too.
+        /// The uniqueness check runs before every save; a register that keeps its own number passes it.
         /// </summary>
         public override CashRegister SaveOrUpdate(CashRegister entity)
         {
-            if (!CheckFactoryNumber(entity.FactoryNumber))
+            if (!CheckFactoryNumber(entity.FactoryNumber) && GetCashRegisterByFactoryNumber(entity.FactoryNumber).Id != entity.Id)
             {
                 throw new CalvaRaException("ККТ с таким заводским номером уже существует!");
             }

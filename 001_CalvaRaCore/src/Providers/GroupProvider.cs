@@ -139,9 +139,9 @@ namespace CalvaRa.Core.Providers
         public void ChangeParent(int groupId, int newParent)
         {
             // Moving a group under one of its own descendants would cut that branch off from the
-            // root and form a loop, so such a move is refused. Moving a group under itself passes
-            // this test, because IsChild does not treat a group as its own child.
-            if (!this.IsChild(newParent, groupId))
+            // root and form a loop, so such a move is refused, and so is moving a group under
+            // itself, which IsChild does not count as its own child.
+            if (groupId != newParent && !this.IsChild(newParent, groupId))
             {
                 using (var session = NHibernateConfig.GetNewSession())
                 {

@@ -22,7 +22,7 @@ namespace CalvaRa.Core.Providers
         public void UpdateOrganization(List<Client> clients)
         {
             // All clients are updated in one transaction; on any failure everything is rolled back
-            // and the error is swallowed.
+            // and the error is passed on to the caller.
             using (ISession session = NHibernateConfig.GetNewSession())
             {
                 using (ITransaction transaction = session.BeginTransaction())
@@ -72,6 +72,7 @@ namespace CalvaRa.Core.Providers
                         {
                             transaction.Rollback();
                         }
+                        throw;
                     }
                 }
             }

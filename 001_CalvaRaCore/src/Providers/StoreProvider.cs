@@ -43,13 +43,13 @@ namespace CalvaRa.Core.Providers
                                 .UniqueResult<Store>();
                         store.IsDefault = true;
                         // Same session, so the same row yields the same instance and reference
-                        // comparison is enough.
-                        if (oldDefaultStore != store)
+                        // comparison is enough. There may be no old default at all.
+                        if (oldDefaultStore != null && oldDefaultStore != store)
                         {
                             oldDefaultStore.IsDefault = false;
+                            session.Update(oldDefaultStore);
                         }
                         session.Update(store);
-                        session.Update(oldDefaultStore);
                         transaction.Commit();
                     }
                     catch (Exception)

@@ -93,6 +93,10 @@ namespace CalvaRa.Helper.FTP
 					throw new FTPException(1);
 				this.ftpClient.SendFile(local, remote, FTPFileTransferType.Binary);
 			}
+			catch (FTPException)
+			{
+				throw;
+			}
 			catch (Exception exc)
 			{
 				if (exc.Message.Contains("550"))
@@ -109,6 +113,10 @@ namespace CalvaRa.Helper.FTP
 				if (!this._wasOpened)
 					throw new FTPException(1);
 				this.ftpClient.GetFile(remote, local, FTPFileTransferType.Binary);
+			}
+			catch (FTPException)
+			{
+				throw;
 			}
 			catch (Exception exc)
 			{
@@ -133,6 +141,10 @@ namespace CalvaRa.Helper.FTP
 					this.ftpClient.GetStream(remote, stm, FTPFileTransferType.Binary);
 					return Encoding.UTF8.GetString(stm.ToArray());
 				}
+			}
+			catch (FTPException)
+			{
+				throw;
 			}
 			catch (Exception exc)
 			{

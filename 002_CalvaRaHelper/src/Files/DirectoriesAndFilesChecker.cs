@@ -20,7 +20,7 @@ namespace CalvaRa.Helper.Files
 				if (!Directory.Exists(Path.Combine(programPath, directory)))
 				{
 					try { Directory.CreateDirectory(Path.Combine(programPath, directory)); }
-					catch (Exception) { }
+					catch (Exception ex) { throw new CalvaRaException(string.Format("Не удалось создать папку {0}: {1}", directory, ex.Message)); }
 				}
 			}
 		}
