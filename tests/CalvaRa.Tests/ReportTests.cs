@@ -21,7 +21,7 @@ namespace CalvaRa.Tests
 
         private static CheckFilter Today()
         {
-            return new CheckFilter { UpDate = DateTime.Today, ToDate = DateTime.Today.AddDays(1).AddSeconds(-1) };
+            return new CheckFilter { FromDate = DateTime.Today, ToDate = DateTime.Today.AddDays(1).AddSeconds(-1) };
         }
 
         private static void AddTill(string factoryNumber, CashRegisterType type)
@@ -31,8 +31,7 @@ namespace CalvaRa.Tests
 
         private static int AddGoods(string name, int groupId, bool deleted = false)
         {
-            var goods = new GoodsProvider().SaveOrUpdate(new Goods { GoodsName = name, GroupId = groupId, Price = 10m, Tax = TaxType.Vat18, IsDeleted = deleted });
-            return goods.GoodsId;
+            return new GoodsProvider().SaveOrUpdate(new Goods { GoodsName = name, GroupId = groupId, Price = 10m, Tax = TaxType.Vat18, IsDeleted = deleted }).GoodsId;
         }
 
         private static CheckPosition Position(int goodsId, decimal price, double count, TaxType tax = TaxType.Vat18)
@@ -75,7 +74,7 @@ namespace CalvaRa.Tests
             provider.DeleteChecksByFilter(filter);
 
             var all = Today();
-            all.UpDate = all.UpDate.AddDays(-1);
+            all.FromDate = all.FromDate.AddDays(-1);
             Assert.Equal(new[] { 2, 3, 4 }, provider.FindByFilter(all).Select(x => x.CheckNumber).OrderBy(x => x));
             var positions = new BaseProvider<CheckPosition>().GetAll();
             Assert.Equal(3, positions.Count);
@@ -96,7 +95,7 @@ namespace CalvaRa.Tests
             AddCheck("1001", 2, Noon, CalculationTypeEnum.Sale,
                 Position(bread, 10m, 1.5), Position(bread, 10m, 1, TaxType.Vat10));
 
-            var filter = new SaleFilter { UpDate = DateTime.Today, ToDate = DateTime.Today.AddDays(1) };
+            var filter = new SaleFilter { FromDate = DateTime.Today, ToDate = DateTime.Today.AddDays(1) };
             var rows = ReportFacade.FindSaleByFilter(filter)
                 .Select(x => string.Format(CultureInfo.InvariantCulture, "{0} {1:0.00} {2} {3} {4:0.00} {5}", x.GoodsName, x.Price, x.Tax, x.Count, x.Sum, x.GroupName))
                 .OrderBy(x => x).ToList();
@@ -127,7 +126,7 @@ namespace CalvaRa.Tests
             AddCheck("1002", 2, Noon, CalculationTypeEnum.Sale, Position(goods, 7m, 1));
             AddCheck("1001", 3, Noon, CalculationTypeEnum.Sale, Position(goods, 15m, 1));
 
-            var filter = new CashregisterStatisticFilter { UpDate = DateTime.Today, ToDate = DateTime.Today.AddDays(1) };
+            var filter = new CashregisterStatisticFilter { FromDate = DateTime.Today, ToDate = DateTime.Today.AddDays(1) };
             var rows = ReportFacade.FindCashregisterStatisticByFilter(filter)
                 .Select(x => string.Format(CultureInfo.InvariantCulture, "{0} {1} {2} {3:0.00}", x.FactoryNumber, x.CashregisterType, x.CheckCount, x.Sum))
                 .OrderBy(x => x);

@@ -14,8 +14,7 @@ namespace CalvaRa.Core.Helpers
         {
             using (var session = NHibernateConfig.GetNewSession())
             {
-                var entity = session.Get<T>(id);
-                return entity;
+                return session.Get<T>(id);
             }
         }
 
@@ -23,8 +22,7 @@ namespace CalvaRa.Core.Helpers
         {
             using (var session = NHibernateConfig.GetNewSession())
             {
-                var list = session.CreateCriteria(typeof(T)).List<T>();
-                return list;
+                return session.CreateCriteria(typeof(T)).List<T>();
             }
         }
 

@@ -48,15 +48,13 @@ namespace CalvaRa.Core.Helpers
         {
             try
             {
-                Store result = new Store()
+                return new Store()
                 {
                     StoreId = int.Parse(fields[0]),
                     StoreName = fields[1],
                     Description = fields[2],
                     IsDefault = bool.Parse(fields[3])
                 };
-
-                return result;
             }
             catch
             {
@@ -68,15 +66,13 @@ namespace CalvaRa.Core.Helpers
         {
             try
             {
-                Group result = new Group()
+                return new Group()
                 {
                     GroupId = int.Parse(fields[0]),
                     ParentGroup = string.IsNullOrEmpty(fields[1]) ? (int?)null : int.Parse(fields[1]),
                     GroupName = fields[2],
                     Description = fields[3],
                 };
-
-                return result;
             }
             catch
             {
@@ -88,7 +84,7 @@ namespace CalvaRa.Core.Helpers
         {
             try
             {
-                Goods result = new Goods()
+                return new Goods()
                 {
                     GoodsId = int.Parse(fields[0]),
                     GroupId = int.Parse(fields[1]),
@@ -103,8 +99,6 @@ namespace CalvaRa.Core.Helpers
                     AlcoholCode = fields[10],
                     IsDeleted = bool.Parse(fields[11])
                 };
-
-                return result;
             }
             catch
             {
@@ -116,15 +110,13 @@ namespace CalvaRa.Core.Helpers
         {
             try
             {
-                Remains result = new Remains()
+                return new Remains()
                 {
                     GoodsId = int.Parse(fields[0]),
                     StoreId = int.Parse(fields[1]),
                     Count = (double)DecimalParser.Parse(fields[2])
 
                 };
-
-                return result;
             }
             catch
             {

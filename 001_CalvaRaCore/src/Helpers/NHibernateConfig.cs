@@ -25,8 +25,7 @@ namespace CalvaRa.Core.Helpers
         /// <returns>Новая сессия</returns>
         public static NHibernate.ISession GetNewSession()
         {
-            var session = Factory.OpenSession();
-            return session;
+            return Factory.OpenSession();
         }
     }
 }

@@ -6,8 +6,8 @@ using CalvaRa.Helper.Enums;
 namespace CalvaRa.Core.Model
 {
     /// <summary>
-    /// Receipt header with its positions; every member is virtual so NHibernate can build
-    /// lazy-loading proxies of it.
+    /// Receipt header with its positions; every member is virtual, as NHibernate requires of
+    /// mapped classes.
     /// </summary>
     public class Check
     {
@@ -38,8 +38,7 @@ namespace CalvaRa.Core.Model
         public virtual bool IsHandle { get; set; }
 
         /// <summary>
-        /// The list is not created in the constructor, so it stays null until set by the caller or
-        /// the mapping.
+        /// The list is not created in the constructor, so it stays null until the caller sets it.
         /// </summary>
         public virtual List<CheckPosition> Positions { get; set; }
 

@@ -8,9 +8,6 @@ namespace CalvaRa.Core.Model
     /// </summary>
     public class CheckPosition
     {
-        /// <summary>
-        /// Line of a sale receipt, with its price, count and tax type.
-        /// </summary>
         public virtual int Id
         {
             get;

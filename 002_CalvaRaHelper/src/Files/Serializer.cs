@@ -21,31 +21,31 @@ namespace CalvaRa.Helper.Files
 
 		static Serializer()
 		{
-			Serializer<T>.Instance = default(T) == null ? new T() : default(T);
-			Serializer<T>.Path = SerializePathHelper.GetPath(typeof(T));
+			Instance = new T();
+			Path = SerializePathHelper.GetPath(typeof(T));
 		}
 
 		public static void Serialize()
 		{
 			lock (locker)
 			{
-				using (FileStream fs = new FileStream(Serializer<T>.Path, FileMode.Create, FileAccess.Write))
+				using (FileStream fs = new FileStream(Path, FileMode.Create, FileAccess.Write))
 				{
 					BinaryFormatter formatter = new BinaryFormatter();
-					formatter.Serialize(fs, Serializer<T>.Instance);
+					formatter.Serialize(fs, Instance);
 				}
 			}
 		}
 
 		public static void Deserialize()
 		{
-			if (!File.Exists(Serializer<T>.Path))
-				throw new FileNotFoundException(string.Format("Файл {0} не найден", Serializer<T>.Path));
+			if (!File.Exists(Path))
+				throw new FileNotFoundException(string.Format("Файл {0} не найден", Path));
 
-			using (FileStream fs = new FileStream(Serializer<T>.Path, FileMode.Open, FileAccess.Read))
+			using (FileStream fs = new FileStream(Path, FileMode.Open, FileAccess.Read))
 			{
 				BinaryFormatter formatter = new BinaryFormatter();
-				Serializer<T>.Instance = (T)formatter.Deserialize(fs);
+				Instance = (T)formatter.Deserialize(fs);
 			}
 		}
 	}

@@ -28,7 +28,7 @@ namespace CalvaRa.Helper.Net
 		{
 			try
 			{
-				var ipObj = System.Net.IPAddress.Parse(ip);
+				System.Net.IPAddress.Parse(ip);
 				return true;
 			}
 			catch

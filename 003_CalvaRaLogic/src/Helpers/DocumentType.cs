@@ -1,12 +1,10 @@
 using System.ComponentModel;
 
 namespace CalvaRa.Logic.Helpers
-/// <summary>
-/// Типы документов
-/// </summary>
 {
     /// <summary>
-    /// Values are assigned explicitly, so reordering members keeps the stored numbers.
+    /// Типы документов
+    /// Values are assigned explicitly, so reordering members keeps their numbers.
     /// </summary>
     public enum DocumentType
     {

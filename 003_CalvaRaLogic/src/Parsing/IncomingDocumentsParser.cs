@@ -7,12 +7,12 @@ namespace CalvaRa.Logic.Parsing
     public class IncomingDocumentsParser
     {
         /// <summary>
-        /// Throws when obj or obj.Documents is null; an empty list yields an empty result.
+        /// Throws when documentsUrl or documentsUrl.Documents is null; an empty list yields an empty result.
         /// </summary>
-        public List<IncomingDocument> Parse(IncomingDocumentsUrl obj)
+        public List<IncomingDocument> Parse(IncomingDocumentsUrl documentsUrl)
         {
             var list = new List<IncomingDocument>();
-            foreach (var item in obj.Documents)
+            foreach (var item in documentsUrl.Documents)
             {
                 var doc = new IncomingDocument()
                               {
