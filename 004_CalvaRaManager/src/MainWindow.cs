@@ -891,12 +891,12 @@ namespace CalvaRa.Manager
 		{
 			try
 			{
-				var settings = new UTMSettingsForm(UTMSettings);
-				if (settings.ShowDialog() == DialogResult.OK)
+				var form = new UTMSettingsForm(UTMSettings);
+				if (form.ShowDialog() == DialogResult.OK)
 				{
 					// The new settings are saved to disk and passed to the running worker. Without
 					// SetUTMSettings the background link would keep the old values until restart.
-					Serializer<UTMSettings>.Instance = UTMSettings = settings.Settings;
+					Serializer<UTMSettings>.Instance = UTMSettings = form.Settings;
 					Serializer<UTMSettings>.Serialize();
 
 					UTMWorker.SetUTMSettings(UTMSettings);
@@ -1056,9 +1056,9 @@ namespace CalvaRa.Manager
 				{
 					var builder = new StringBuilder();
 
-					foreach (var v in goods)
+					foreach (var good in goods)
 					{
-						builder.AppendLine(CSVParser.GoodsToCSV(v));
+						builder.AppendLine(CSVParser.GoodsToCSV(good));
 					}
 
 					File.WriteAllText(dialog.FileName, builder.ToString(), Encoding.UTF8);
@@ -1092,9 +1092,9 @@ namespace CalvaRa.Manager
 				{
 					var builder = new StringBuilder();
 
-					foreach (var v in remains)
+					foreach (var remain in remains)
 					{
-						builder.AppendLine(CSVParser.RemainsToCSV(v));
+						builder.AppendLine(CSVParser.RemainsToCSV(remain));
 					}
 
 					File.WriteAllText(dialog.FileName, builder.ToString(), Encoding.UTF8);
@@ -1359,13 +1359,13 @@ namespace CalvaRa.Manager
 		{
 			try
 			{
-				var settings = new TCPServerSettingsForm(ServerSettings);
+				var form = new TCPServerSettingsForm(ServerSettings);
 
-				if (settings.ShowDialog() == DialogResult.OK)
+				if (form.ShowDialog() == DialogResult.OK)
 				{
 					// The new settings are saved but not applied to the running server; the
 					// message asks the user to stop and start it.
-					Serializer<TCPServerSettings>.Instance = ServerSettings = settings.Settings;
+					Serializer<TCPServerSettings>.Instance = ServerSettings = form.Settings;
 					Serializer<TCPServerSettings>.Serialize();
 
 					MessageBox.Show(@"Настройки сервера изменены! Чтобы новые настройки вступили в силу, необходимо выполнить Остановку/Запуск кассового сервера.", @"Внимание!", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
@@ -1419,11 +1419,11 @@ namespace CalvaRa.Manager
 		{
 			try
 			{
-				var settings = new RemainsForm(RemainsSettings);
+				var form = new RemainsForm(RemainsSettings);
 
-				if (settings.ShowDialog() == DialogResult.OK)
+				if (form.ShowDialog() == DialogResult.OK)
 				{
-					Serializer<RemainsSettings>.Instance = RemainsSettings = settings.Settings;
+					Serializer<RemainsSettings>.Instance = RemainsSettings = form.Settings;
 					Serializer<RemainsSettings>.Serialize();
 				}
 			}

@@ -151,11 +151,11 @@ namespace CalvaRa.Stubs.UTM
                 body = Latin1.GetString(stream.ToArray());
             }
 
-            var name = new Regex("(^|[;\\s])name=\"" + Regex.Escape(field) + "\"", RegexOptions.IgnoreCase | RegexOptions.Multiline);
+            var fieldNamePattern = new Regex("(^|[;\\s])name=\"" + Regex.Escape(field) + "\"", RegexOptions.IgnoreCase | RegexOptions.Multiline);
             foreach (string part in body.Split(new[] { "--" + boundary.Groups[1].Value }, StringSplitOptions.None))
             {
                 int headEnd = part.IndexOf("\r\n\r\n", StringComparison.Ordinal);
-                if (headEnd < 0 || !name.IsMatch(part.Substring(0, headEnd)))
+                if (headEnd < 0 || !fieldNamePattern.IsMatch(part.Substring(0, headEnd)))
                 {
                     continue;
                 }

@@ -180,10 +180,10 @@ namespace CalvaRa.Tests
             string body = new StreamReader(request.InputStream, Encoding.UTF8).ReadToEnd();
             foreach (string part in body.Split(new[] { boundary }, StringSplitOptions.None))
             {
-                int head = part.IndexOf("\r\n\r\n", StringComparison.Ordinal);
-                if (head > 0 && part.Substring(0, head).Contains("; name=\"" + name + "\""))
+                int headEnd = part.IndexOf("\r\n\r\n", StringComparison.Ordinal);
+                if (headEnd > 0 && part.Substring(0, headEnd).Contains("; name=\"" + name + "\""))
                 {
-                    return part.Substring(head + 4, part.Length - head - 6);
+                    return part.Substring(headEnd + 4, part.Length - headEnd - 6);
                 }
             }
             return null;

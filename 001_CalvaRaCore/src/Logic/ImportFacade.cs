@@ -12,10 +12,10 @@ namespace CalvaRa.Core.Logic
         public static void ImportStores(List<Store> stores)
         {
             const string sqlAdd = "INSERT INTO [Store] ([StoreId], [StoreName], [Description], [IsDefault]) VALUES ("
-                       + "@p1, " //@p1
-                       + "@p2, " //@p2
-                       + "@p3, " //@p3
-                       + "@p4);"; //@p4
+                       + "@p1, " //StoreId
+                       + "@p2, " //StoreName
+                       + "@p3, " //Description
+                       + "@p4);"; //IsDefault
 
             // Each import opens its own connection to the database file at Paths.DBase and
             // replaces the whole table inside one transaction.

@@ -114,7 +114,7 @@ namespace CalvaRa.Core.Logic
             using (var session = NHibernateConfig.GetNewSession())
             {
                 ICriteria query = session.CreateCriteria<Model.Check>()
-                    .Add(Restrictions.Between("CheckDate", filter.UpDate, filter.ToDate));
+                    .Add(Restrictions.Between("CheckDate", filter.FromDate, filter.ToDate));
                 if (filter.PayType != null)
                 {
                     query = query.Add(Restrictions.Eq("PayType", (PayTypeEnum)filter.PayType.Value));
@@ -167,7 +167,7 @@ namespace CalvaRa.Core.Logic
             using (var session = NHibernateConfig.GetNewSession())
             {
                 ICriteria query = session.CreateCriteria<Model.Check>()
-                    .Add(Restrictions.Between("CheckDate", filter.UpDate, filter.ToDate));
+                    .Add(Restrictions.Between("CheckDate", filter.FromDate, filter.ToDate));
                 if (!string.IsNullOrEmpty(filter.FactoryNumber))
                 {
                     query = query.Add(Restrictions.Eq("FactoryNumber", filter.FactoryNumber));

@@ -40,10 +40,10 @@ namespace CalvaRa.Core.Logic
         /// <summary>
         /// Blocks the calling thread indefinitely, so it is meant to run on its own thread.
         /// </summary>
-        public static void Run(UTMSettings settings1, Requisites settings2)
+        public static void Run(UTMSettings utmSettings, Requisites requisites)
         {
-            UTMSettings = settings1;
-            Requisites = settings2;
+            UTMSettings = utmSettings;
+            Requisites = requisites;
 
             Work();
         }
@@ -57,9 +57,9 @@ namespace CalvaRa.Core.Logic
             UTMSettings = settings;
         }
 
-        public static void SetRequisites(Requisites settings)
+        public static void SetRequisites(Requisites requisites)
         {
-            Requisites = settings;
+            Requisites = requisites;
         }
 
         private static void Work()
@@ -73,8 +73,8 @@ namespace CalvaRa.Core.Logic
                         // Built on each pass so that changes made through SetUTMSettings take
                         // effect without a restart.
                         var sender = new HttpSender(UTMSettings.Timeout);
-                        var aw = new AddressWrapper(UTMSettings.IP, UTMSettings.Port);
-                        var rawIncomingDocuments = sender.Send(new Uri(aw.GetAddress(RequestType.GetIncomingDocuments)));
+                        var address = new AddressWrapper(UTMSettings.IP, UTMSettings.Port);
+                        var rawIncomingDocuments = sender.Send(new Uri(address.GetAddress(RequestType.GetIncomingDocuments)));
                         var documentUrl = XMLDeserializer<IncomingDocumentsUrl>.Deserialize(rawIncomingDocuments);
                         // An empty list skips parsing and goes straight to the delay.
                         if (documentUrl.Documents.Count != 0)
@@ -100,7 +100,7 @@ namespace CalvaRa.Core.Logic
                                     // import. Failed ones stay and are retried on the next poll.
                                     if (isHandled)
                                     {
-                                        // The delete request uses a fixed 5 timeout, separate from
+                                        // The delete request uses a fixed 5-second timeout, separate from
                                         // the configured timeout.
                                         var delSender = new HttpSender(5, "DELETE");
                                         delSender.Send(new Uri(doc.Url));
@@ -117,8 +117,8 @@ namespace CalvaRa.Core.Logic
                     {
                     }
 
-                    const int dalayMinutes = 1;
-                    Thread.Sleep(TimeSpan.FromMinutes(dalayMinutes));
+                    const int delayMinutes = 1;
+                    Thread.Sleep(TimeSpan.FromMinutes(delayMinutes));
                 }
             }
             catch
@@ -137,11 +137,11 @@ namespace CalvaRa.Core.Logic
             {
                 var sender = new HttpSender(UTMSettings.Timeout);
                 var raw = sender.Send(new Uri(url));
-                var tmp = new ClientParser().Parse(raw);
-                if (tmp.Count != 0)
+                var clients = new ClientParser().Parse(raw);
+                if (clients.Count != 0)
                 {
                     var provider = new OrganizationProvider();
-                    provider.UpdateOrganization(tmp);
+                    provider.UpdateOrganization(clients);
                 }
                 return true;
             }
@@ -161,11 +161,11 @@ namespace CalvaRa.Core.Logic
             {
                 var sender = new HttpSender(UTMSettings.Timeout);
                 var raw = sender.Send(new Uri(url));
-                var tmp = new ProductParser().Parse(raw);
-                if (tmp.Count != 0)
+                var products = new ProductParser().Parse(raw);
+                if (products.Count != 0)
                 {
                     var provider = new AlcoholProductProvider();
-                    provider.UpdateProducts(tmp);
+                    provider.UpdateProducts(products);
                 }
                 return true;
             }

@@ -108,7 +108,7 @@ namespace CalvaRa.Core.Providers
             using (var session = NHibernateConfig.GetNewSession())
             {
                 var criteria = session.CreateCriteria<Check>()
-                    .Add(Restrictions.Between("CheckDate", filter.UpDate, filter.ToDate));
+                    .Add(Restrictions.Between("CheckDate", filter.FromDate, filter.ToDate));
                     if(filter.Session.HasValue)
                     {
                         criteria = criteria.Add(Restrictions.Eq("SessionNumber", filter.Session));
@@ -165,7 +165,7 @@ namespace CalvaRa.Core.Providers
                         // Uses the same filter as FindByFilter, so what is deleted matches what
                         // was shown.
                         var criteria = session.CreateCriteria<Check>()
-                            .Add(Restrictions.Between("CheckDate", filter.UpDate, filter.ToDate));
+                            .Add(Restrictions.Between("CheckDate", filter.FromDate, filter.ToDate));
                         if (filter.Session.HasValue)
                         {
                             criteria = criteria.Add(Restrictions.Eq("SessionNumber", filter.Session));

@@ -13,7 +13,7 @@ namespace CalvaRa.Manager.Service
 	/// </summary>
 	public class CashregisterStatisitcWindow : Form
 	{
-		private DateTimePicker upDatePicker;
+		private DateTimePicker fromDatePicker;
 		private DateTimePicker toDatePicker;
 		private ComboBox payTypeCombo;
 		private ComboBox calculationTypeCombo;
@@ -34,7 +34,7 @@ namespace CalvaRa.Manager.Service
 		private void InitializeComponent()
 		{
 			FlowLayoutPanel filterPanel = ReportControls.CreateFilterPanel();
-			upDatePicker = ReportControls.AddField(filterPanel, @"Дата с:", ReportControls.CreateDatePicker(false));
+			fromDatePicker = ReportControls.AddField(filterPanel, @"Дата с:", ReportControls.CreateDatePicker(false));
 			toDatePicker = ReportControls.AddField(filterPanel, @"Дата по:", ReportControls.CreateDatePicker(true));
 			payTypeCombo = ReportControls.AddField(filterPanel, @"Оплата:", ReportControls.CreateEnumCombo(typeof(PayTypeEnum), @"любая"));
 			calculationTypeCombo = ReportControls.AddField(filterPanel, @"Тип:", ReportControls.CreateEnumCombo(typeof(CalculationTypeEnum), @"любой"));
@@ -56,7 +56,7 @@ namespace CalvaRa.Manager.Service
 			{
 				CashregisterStatisticFilter filter = new CashregisterStatisticFilter
 				{
-					UpDate = upDatePicker.Value,
+					FromDate = fromDatePicker.Value,
 					ToDate = toDatePicker.Value,
 					PayType = (int?)ReportControls.GetValue(payTypeCombo),
 					CalculationType = (int?)ReportControls.GetValue(calculationTypeCombo),

@@ -247,7 +247,7 @@ namespace CalvaRa.Manager.Service
 	/// </summary>
 	internal class CheckFilterInputs
 	{
-		private readonly DateTimePicker upDatePicker;
+		private readonly DateTimePicker fromDatePicker;
 		private readonly DateTimePicker toDatePicker;
 		private readonly TextBox sessionBox;
 		private readonly TextBox numberBox;
@@ -260,7 +260,7 @@ namespace CalvaRa.Manager.Service
 		/// </summary>
 		public CheckFilterInputs(Form form, Control parent)
 		{
-			upDatePicker = ReportControls.AddField(parent, @"Дата с:", ReportControls.CreateDatePicker(false));
+			fromDatePicker = ReportControls.AddField(parent, @"Дата с:", ReportControls.CreateDatePicker(false));
 			toDatePicker = ReportControls.AddField(parent, @"Дата по:", ReportControls.CreateDatePicker(true));
 			sessionBox = ReportControls.AddField(parent, @"Смена:", new TextBox { Width = 60 });
 			numberBox = ReportControls.AddField(parent, @"Чек:", new TextBox { Width = 60 });
@@ -288,7 +288,7 @@ namespace CalvaRa.Manager.Service
 
 			return new CheckFilter
 			{
-				UpDate = upDatePicker.Value,
+				FromDate = fromDatePicker.Value,
 				ToDate = toDatePicker.Value,
 				Session = ParseNumber(sessionBox.Text),
 				CheckNumber = ParseNumber(numberBox.Text),

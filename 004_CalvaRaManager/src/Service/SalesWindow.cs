@@ -13,7 +13,7 @@ namespace CalvaRa.Manager.Service
 	/// </summary>
 	public class SalesWindow : Form
 	{
-		private DateTimePicker upDatePicker;
+		private DateTimePicker fromDatePicker;
 		private DateTimePicker toDatePicker;
 		private ComboBox taxCombo;
 		private ComboBox groupCombo;
@@ -34,7 +34,7 @@ namespace CalvaRa.Manager.Service
 		private void InitializeComponent()
 		{
 			FlowLayoutPanel filterPanel = ReportControls.CreateFilterPanel();
-			upDatePicker = ReportControls.AddField(filterPanel, @"Дата с:", ReportControls.CreateDatePicker(false));
+			fromDatePicker = ReportControls.AddField(filterPanel, @"Дата с:", ReportControls.CreateDatePicker(false));
 			toDatePicker = ReportControls.AddField(filterPanel, @"Дата по:", ReportControls.CreateDatePicker(true));
 			taxCombo = ReportControls.AddField(filterPanel, @"Налог:", ReportControls.CreateEnumCombo(typeof(TaxType), @"любой"));
 			groupCombo = ReportControls.AddField(filterPanel, @"Группа:", ReportControls.CreateCombo(@"любая"));
@@ -62,7 +62,7 @@ namespace CalvaRa.Manager.Service
 			{
 				SaleFilter filter = new SaleFilter
 				{
-					UpDate = upDatePicker.Value,
+					FromDate = fromDatePicker.Value,
 					ToDate = toDatePicker.Value,
 					Tax = (int?)ReportControls.GetValue(taxCombo),
 					GroupId = (int?)ReportControls.GetValue(groupCombo),

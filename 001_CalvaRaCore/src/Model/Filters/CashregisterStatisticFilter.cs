@@ -12,7 +12,7 @@ namespace CalvaRa.Core.Model.Filters
         /// <summary>
         /// Начальная дата
         /// </summary>
-        public DateTime UpDate
+        public DateTime FromDate
         {
             get;
             set;
@@ -62,7 +62,7 @@ namespace CalvaRa.Core.Model.Filters
             // A summary for display. Unset filters show as "любой" or "любая", and an empty
             // factory number shows as "любая".
             return string.Format("Дата с: {0:dd.MM.yyyy HH:mm}, дата по: {1:dd.MM.yyyy HH:mm}, тип: {2}, оплата: {3}, ккт: {4}",
-                UpDate,
+                FromDate,
                 ToDate,
                 (CalculationType.HasValue) ? EnumHelper.GetTypeDescription((CalculationTypeEnum)CalculationType.Value) : "любой",
                 PayType.HasValue ? EnumHelper.GetTypeDescription((PayTypeEnum)PayType.Value) : "любая",

@@ -12,7 +12,7 @@ namespace CalvaRa.Core.Model.Filters
         /// <summary>
         /// Дата с
         /// </summary>
-        public DateTime UpDate { get; set; }
+        public DateTime FromDate { get; set; }
 
         /// <summary>
         /// Дата по
@@ -48,7 +48,7 @@ namespace CalvaRa.Core.Model.Filters
         {
             // Unset filter fields are shown as "any" so the filter can be read as text.
             return string.Format("Дата с: {0:dd.MM.yyyy HH:mm}, дата по: {1:dd.MM.yyyy HH:mm}, смена: {2}, чек: {3}, тип: {4}, оплата: {5}, ккт: {6}",
-                this.UpDate, this.ToDate, this.Session.HasValue ? this.Session.ToString() : "любая", this.CheckNumber.HasValue ?
+                this.FromDate, this.ToDate, this.Session.HasValue ? this.Session.ToString() : "любая", this.CheckNumber.HasValue ?
                 this.CheckNumber.ToString() : "любой", this.CalculationType.HasValue ?((CalculationTypeEnum)this.CalculationType.Value).GetTypeDescription() : "любой",
                 this.PayType.HasValue ? ((PayTypeEnum)this.PayType.Value).GetTypeDescription() : "любая", 
                 string.IsNullOrEmpty(this.FactoryNumber) ? "любая" : this.FactoryNumber);

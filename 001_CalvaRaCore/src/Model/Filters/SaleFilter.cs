@@ -12,7 +12,7 @@ namespace CalvaRa.Core.Model.Filters
         /// <summary>
         /// Дата с
         /// </summary>
-        public DateTime UpDate { get; set; }
+        public DateTime FromDate { get; set; }
 
         /// <summary>
         /// Дата по
@@ -38,7 +38,7 @@ namespace CalvaRa.Core.Model.Filters
         {
             // Tax holds a TaxType value, the goods' VAT rate.
             return string.Format("Дата с: {0:dd.MM.yyyy HH:mm}, дата по: {1:dd.MM.yyyy HH:mm}, налог: {2}, группа: {3}, ккт: {4}",
-                this.UpDate, this.ToDate, this.Tax.HasValue ? ((TaxType)this.Tax.Value).GetTypeDescription() : "любой",
+                this.FromDate, this.ToDate, this.Tax.HasValue ? ((TaxType)this.Tax.Value).GetTypeDescription() : "любой",
                 this.GroupId.HasValue ? this.GroupId.ToString() : "любая", 
                 string.IsNullOrEmpty(this.FactoryNumber) ? "любая" : this.FactoryNumber);
         }
